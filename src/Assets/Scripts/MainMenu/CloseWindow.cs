@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CloseWindow : MonoBehaviour
+{
+    public GameObject window;
+    public void Close()
+    {
+        window.SetActive(false);
+    }
+}

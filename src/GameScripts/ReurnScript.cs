@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class ReurnScript : MonoBehaviour
+{
+    
+    public void Return(){
+		SceneManager.LoadScene("MainMenu");
+	}
+}
