@@ -167,7 +167,7 @@ public class BaseEnemy : MonoBehaviour
 
     }
 
-    public void SetTarget(Vector3 setTo, float offset)
+    public void SetTarget(Vector3 setTo, float offset = 0)
     {
         target = setTo;
         Vector3 dif = (target - transform.position);

@@ -65,7 +65,7 @@ public class HUD_Manager : MonoBehaviour
 
     public void SetSoulText()
     {
-
+        soulText.text = StatsHolder.instance.soulsBanked + string.Empty;
     }
 
     public void CalculateSlots()

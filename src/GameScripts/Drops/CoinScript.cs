@@ -39,6 +39,7 @@ using UnityEngine;
 
 		public override void OnPlayerContact () {
 			StatsHolder.instance.soulsBanked += value;
+			GameChanger.instance.money += value;
 			AudioManager.instance.Play("Ding");
 			HUD_Manager.instance.SetSoulText();
 			if(ScoreBar.instance){

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
-using TMPro;
 public class GameChanger : MonoBehaviour
 {
     public static GameChanger instance;

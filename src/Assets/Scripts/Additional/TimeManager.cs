@@ -6,9 +6,16 @@ public class TimeManager : MonoBehaviour
 {
     public static TimeManager instance;
     public float currentTimeScale;
-    public float targetTimeScale;
+    public float targetTimeScale = 1;
     public bool overrideTimeScale;
     int currentPriortry;
+
+    public static class TimeOverrideAllowance
+    {
+        public const int player = 1;
+        public const int grappled = 2;
+    }
+
     void Awake()
     {
         instance = this;
@@ -62,7 +69,7 @@ public class TimeManager : MonoBehaviour
 
     public void ScaleTime()
     {
-        Time.timeScale = 1;
+        Time.timeScale = targetTimeScale;
         Time.fixedDeltaTime = Time.timeScale * 0.02f;
     }
 }

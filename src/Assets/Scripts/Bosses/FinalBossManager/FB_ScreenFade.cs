@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FB_ScreenFade : MonoBehaviour
+{
+    public void NextForm()
+    {
+        FinalBossManager.instance.NextForm();
+    }
+}
