@@ -11,6 +11,8 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public bool isKinematic { get; set; }
+        // (host) Linear drag, as the scene sets it: each step the velocity is scaled by 1 / (1 + dt * drag).
+        public float drag { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
 
@@ -247,6 +249,7 @@ namespace UnityEngine
             foreach (Rigidbody2D rb in World.components.OfType<Rigidbody2D>().ToArray())
             {
                 if (!rb.Alive || !rb.go.activeInHierarchy) continue;
+                if (rb.drag > 0) rb.velocity *= 1f / (1f + dt * rb.drag);
                 if (rb.velocity.sqrMagnitude > 0) rb.transform.position += (Vector3)(rb.velocity * dt);
                 if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
             }
