@@ -15,6 +15,7 @@ public static class Game
     public static void Start(string save, bool arcade, bool beta)
     {
         Engine.Reset();
+        finger = null;
         Arcade = arcade;
         Beta = beta;
         Quit = false;
@@ -26,23 +27,33 @@ public static class Game
         Engine.Step(Frame);
     }
 
+    static Vector2? finger; // a touch kept down (press) through the next commands until release; a new touch slides it
+
     public static void Wait(float seconds)
     {
-        for (float t = 0; t < seconds - Frame / 2 && !Quit; t += Frame) Engine.Step(Frame);
+        for (float t = 0; t < seconds - Frame / 2 && !Quit; t += Frame)
+        {
+            if (finger is Vector2 f) Input.AddTouch(Screen(f.x, f.y), TouchPhase.Stationary);
+            Engine.Step(Frame);
+        }
     }
 
     static Vector2 Screen(float x, float y) => Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
 
-    public static void Hold(float x, float y, float seconds)
+    public static void Hold(float x, float y, float seconds, bool release = true)
     {
-        Input.AddTouch(Screen(x, y), TouchPhase.Began);
+        Input.AddTouch(Screen(x, y), finger == null ? TouchPhase.Began : TouchPhase.Moved);
         Engine.Step(Frame);
-        for (float t = Frame; t < seconds - Frame / 2; t += Frame)
-        {
-            Input.AddTouch(Screen(x, y), TouchPhase.Stationary);
-            Engine.Step(Frame);
-        }
-        Input.AddTouch(Screen(x, y), TouchPhase.Ended);
+        finger = new Vector2(x, y);
+        Wait(seconds - Frame);
+        if (release) Release();
+    }
+
+    public static void Release()
+    {
+        if (!(finger is Vector2 f)) return;
+        finger = null;
+        Input.AddTouch(Screen(f.x, f.y), TouchPhase.Ended);
         Engine.Step(Frame);
     }
 
@@ -66,6 +77,8 @@ public static class Game
                 case "wait": Wait(F(1)); return "waited " + w[1] + " s";
                 case "tap": Hold(F(1), F(2), Frame); return "tapped " + w[1] + " " + w[2];
                 case "hold": Hold(F(1), F(2), F(3)); return "held " + w[1] + " " + w[2] + " for " + w[3] + " s";
+                case "press": Hold(F(1), F(2), F(3), false); return "pressed " + w[1] + " " + w[2] + " for " + w[3] + " s, still down";
+                case "release": Release(); return "released";
                 case "key":
                     if (w[1] != "escape") return "unknown key " + w[1];
                     Input.PressKey(KeyCode.Escape);
@@ -82,7 +95,7 @@ public static class Game
         {
             return "bad command: " + line;
         }
-        return "unknown command: " + w[0] + " (wait, tap, hold, key, click, buttons, status, background, quit)";
+        return "unknown command: " + w[0] + " (wait, tap, hold, press, release, key, click, buttons, status, background, quit)";
     }
 
     // The app leaves the screen (a phone's home button): OnApplicationPause(true) to every active behaviour that has it.
@@ -114,6 +127,7 @@ public static class Game
             s.Append("\nship @" + P(ship.transform.position) + (ShipMain.dead ? " dead" : "") + " health " + HealthBar.instance.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture)
                 + " | weapon " + ship.activeWeapon.myName + " ammo " + HUD_Manager.instance.ammoText.text + " | fuel " + FuelCounter.instance.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture));
             s.Append("\nHUD: " + string.Join(" ", HUD_Manager.instance.weapons.Where(i => i).Select(i => i.myName + "@" + P(i.transform.position) + (i.active ? "*" : ""))) + " souls " + HUD_Manager.instance.soulText.text);
+            s.Append(Scenes.WeaponStatus());
         }
         s.Append(Scenes.MenuStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));

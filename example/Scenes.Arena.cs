@@ -292,7 +292,7 @@ public static partial class Scenes
                 break;
             case Sheilder sh:
                 sh.spawnPoint = Child("spawnPoint", 0, 1.2f);
-                GameObject shield = B.Obj("shield", body.transform, 0, 0.9f);
+                GameObject shield = B.Obj("shield", body.transform, 0, 1.4f);
                 shield.tag = "SHEILD";
                 Art(shield);
                 shield.Add<BoxCollider2D>(b => b.size = new Vector2(1.6f, 0.3f));
@@ -433,6 +433,7 @@ public static partial class Scenes
             Art(edge);
             edge.Add<BoxCollider2D>(b => b.size = new Vector2(0.3f, 2));
             blade.Add<BladeScript>(b => { b.rb = blade.Add<Rigidbody2D>(); b.blade = edge; });
+            BladeOut(a.claymore, edge);
             a.kamikaze = B.Prefab("kamikazeShell");
             Art(a.kamikaze);
             a.kamikaze.Add<KamikazeShell>(k => { k.power = 1; k.maxSize = 3; });
