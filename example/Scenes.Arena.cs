@@ -23,6 +23,7 @@ public static partial class Scenes
     {
         switch (scene)
         {
+            case "Endless": Endless(waves); break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
                 ClassicWaves(waves, (typeof(RunnerToTheSide), 0, 3, 3), (typeof(ChaserToTheSide), 1, 4, 2), (typeof(RunnerParty), 1, 5, 3),
@@ -546,8 +547,7 @@ public static partial class Scenes
             d.buttons.SetActive(false);
             d.arcadeScreen = B.Obj("arcadeScreen", death.transform);
             Label("gameOver", d.arcadeScreen.transform, "GAME OVER");
-            Button("continue", d.arcadeScreen.transform, () => d.arcadeScreen.GetComponent<ReurnScript>().Return());
-            d.arcadeScreen.Add<ReurnScript>();
+            Button("again", d.arcadeScreen.transform, () => d.resetScene());
             d.arcadeScreen.SetActive(false);
         });
 

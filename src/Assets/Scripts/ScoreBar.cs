@@ -39,6 +39,10 @@ public class ScoreBar : MonoBehaviour
     {
         score += Mathf.RoundToInt(value * (1 + juice / maxJuice * 9));
         scoreText.text = score + string.Empty;
-        if (score > StatsHolder.instance.highScore) StatsHolder.instance.highScore = score;
+        if (score > StatsHolder.instance.highScore)
+        {
+            StatsHolder.instance.highScore = score;
+            ES3.Save("highScore", score, "Stats.es3"); // kept: an arcade death reloads the holder's data from the saves
+        }
     }
 }
