@@ -130,6 +130,7 @@ public static class Game
             s.Append(Scenes.WeaponStatus());
         }
         s.Append(Scenes.MenuStatus());
+        s.Append(Scenes.ModeStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));
         return s.ToString();
     }
