@@ -115,6 +115,7 @@ public static class Game
                 + " | weapon " + ship.activeWeapon.myName + " ammo " + HUD_Manager.instance.ammoText.text + " | fuel " + FuelCounter.instance.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture));
             s.Append("\nHUD: " + string.Join(" ", HUD_Manager.instance.weapons.Where(i => i).Select(i => i.myName + "@" + P(i.transform.position) + (i.active ? "*" : ""))) + " souls " + HUD_Manager.instance.soulText.text);
         }
+        s.Append(Scenes.BossStatus());
         s.Append(Scenes.MenuStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));
         return s.ToString();

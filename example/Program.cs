@@ -13,7 +13,8 @@ static class Program
             if (args[i] == "--save" && i + 1 < args.Length) save = args[++i];
             else if (args[i] == "--arcade") arcade = true;
             else if (args[i] == "--beta") beta = true;
-            else { Console.Error.WriteLine("usage: example [--save DIR] [--arcade] [--beta]"); return 2; }
+            else if (args[i] == "--boss") Scenes.BossOnly = true;
+            else { Console.Error.WriteLine("usage: example [--save DIR] [--arcade] [--beta] [--boss]"); return 2; }
         }
         Game.Start(save, arcade, beta);
         Console.WriteLine(Game.Status());

@@ -21,13 +21,19 @@ public static partial class Scenes
     // boss wave, and the scene's bosses or mutators. Other scenes add a case; until then they play Section1's.
     static void SceneContent(string scene, Transform waves)
     {
+        if (BossOnly) Built.WaveManager.maxLength = 0;
         switch (scene)
         {
+            case "Section2":
+                Chapter(2, "CHAPTER 2", "Section 2");
+                ClassicWaves(waves, (typeof(ChaserToTheSide), 0, 4, 2), (typeof(CreeperParty), 0, 5, 3), (typeof(TickParty), 1, 6, 2), (typeof(TickCreeperParty), 2, 8, 2));
+                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = Queen(); w.position = new Vector3(0, 20, 0); w.rotation = Quaternion.Euler(0, 0, 180); });
+                break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
                 ClassicWaves(waves, (typeof(RunnerToTheSide), 0, 3, 3), (typeof(ChaserToTheSide), 1, 4, 2), (typeof(RunnerParty), 1, 5, 3),
                     (typeof(CreeperParty), 1, 5, 2), (typeof(MixedParty), 2, 8, 2), (typeof(RunnerCorridor), 2, 8, 1));
-                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = B.Prefab("SnakeBoss (placeholder)"); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
+                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = Snake(); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
                 break;
         }
     }
@@ -174,7 +180,7 @@ public static partial class Scenes
                 Pool(t, "grenade", 3, c => { Art(c); Circle(c, 0.2f); c.Add<Grenade>(g => g.myRB = c.Add<Rigidbody2D>()); }),
                 Pool(t, "grenade-explosion", 3, c => Blast(c, 1.5f, 15)),
                 Pool(t, "kamikaze-explosion", 2, c => { c.Add<AudioSource>(s => s.clip = B.Clip("kamikaze")); Blast(c, 1, 0); }),
-                Pool(t, "spit", 10, c => Shot(c, 10, 2, 2, 0.3f)),
+                Pool(t, "spit", 10, c => { c.layer = LayerMask.NameToLayer("enemyShots"); Shot(c, 10, 2, 2, 0.3f); }),
             };
             pm.effectPoolHolder = new[]
             {

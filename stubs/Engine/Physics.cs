@@ -110,6 +110,7 @@ namespace UnityEngine
         {
             Array.Clear(names);
             Array.Copy(builtin, names, builtin.Length);
+            Physics2D.ignoredLayers.Clear();
         }
 
         // Unknown names get the next free layer from 8 on.
@@ -135,6 +136,15 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         internal sealed class Contact { internal Collider2D a, b; internal bool trigger; }
+
+        // The project's layer collision matrix: pairs of layers that never touch.
+        internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        static (int, int) LayerPair(int a, int b) => a < b ? (a, b) : (b, a);
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains(LayerPair(layer1, layer2));
         internal static readonly Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 
         // A circle (center, radius) or an oriented box (center, x axis, half extents).
@@ -262,6 +272,7 @@ namespace UnityEngine
                 {
                     Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
+                    if (ignoredLayers.Contains(LayerPair(cols[i].go.layer, cols[j].go.layer))) continue;
                     if (!Shape.Overlap(shapes[i], shapes[j], out Vector2 point)) continue;
                     Collider2D a = cols[i], b = cols[j];
                     if (!a.Live || !b.Live) continue;
