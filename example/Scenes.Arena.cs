@@ -108,6 +108,7 @@ public static partial class Scenes
         });
         wm.ec = ec;
         SceneContent(scene, waves.transform);
+        Extras();
     }
 
     // ---- small shapes ----
@@ -268,7 +269,8 @@ public static partial class Scenes
         Transform Child(string name, float x, float y) => B.Obj(name, body.transform, x, y).transform;
         switch (e)
         {
-            case CreeperEnemy c: c.sizeScaler = AnimationCurve.Linear(0, 0.2f, 1, 0.3f); c.runSound = B.Clip("step"); c.runPlayer = body.Add<AudioSource>(); break;
+            case ChaserEnemy: e.turnRate = 10; break;
+            case CreeperEnemy c: e.turnRate = 12; c.sizeScaler = AnimationCurve.Linear(0, 0.2f, 1, 0.3f); c.runSound = B.Clip("step"); c.runPlayer = body.Add<AudioSource>(); break;
             case HunterEnemy h: h.runSound = B.Clip("step"); h.runPlayer = body.Add<AudioSource>(); break;
             case NanoBot n:
                 n.sizeScaler = AnimationCurve.Linear(0, 0.1f, 1, 0.14f);
@@ -278,7 +280,11 @@ public static partial class Scenes
             case TickEnemy tk: tk.wetExplosion = B.Clip("wet"); e.myAnim.AddEvent("explosion", 0.5f, "OnDeath"); break;
             case Impaler i:
                 i.chargerSpawn = Child("chargerSpawn", 0, 1); i.spawnPoints = new[] { i.chargerSpawn };
-                i.shm = body.Add<StandaloneHealthManager>(s => { s.MaxHealth = 30; s.damageLimit = 10; });
+                i.shm = body.Add<StandaloneHealthManager>(s => { s.MaxHealth = 25; s.damageLimit = 10; });
+                GameObject heart = B.Obj("heart", body.transform, 0, -0.6f); // hits on its heart wear its health manager down
+                heart.tag = "ENEMY";
+                Circle(heart, 0.3f);
+                heart.Add<Damager>(d => { d.vitleOrgan = true; d.shm = i.shm; d.vitalParticles = "spurt"; d.nonVitalParticles = "burst"; });
                 i.deathBurst = B.Prefab("impalerBurst"); Particles(i.deathBurst);
                 i.stunLength = 0.6f; i.stunDamage = 3;
                 e.myAnim.AddEvent("spawn", 0.5f, "SpawnCharger");
@@ -311,7 +317,7 @@ public static partial class Scenes
         var setup = go.Add<MaceSetup>(m =>
         {
             m.bolt = bolt.transform; m.chain = chain.transform; m.head = head.transform; m.chainRend = Art(chain);
-            m.chainImages = Enumerable.Range(0, 31).Select(i => B.Art("chain" + i)).ToArray();
+            m.chainImages = Enumerable.Range(0, 31).Select(i => new Sprite { name = "chain" + i, size = new Vector3(0.2f, 0.5f * i, 0) }).ToArray();
             m.chainLinks = 3;
         });
         Anim(go, ("dead", 0.5f, "Deactivate"));
@@ -539,9 +545,8 @@ public static partial class Scenes
             d.soulsC = d.soulsCollected.gameObject;
             d.soulsC.SetActive(false);
             d.buttons = B.Obj("deathButtons", death.transform);
-            d.buttons.Add<RetryScript>();
             d.buttons.Add<ReurnScript>();
-            Button("retry", d.buttons.transform, () => d.buttons.GetComponent<RetryScript>().resetScene());
+            Button("retry", d.buttons.transform, () => d.resetScene());
             Button("menu", d.buttons.transform, () => d.buttons.GetComponent<ReurnScript>().Return());
             d.buttons.SetActive(false);
             d.arcadeScreen = B.Obj("arcadeScreen", death.transform);

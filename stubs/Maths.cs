@@ -403,7 +403,8 @@ namespace UnityEngine
     // A blank placeholder: 1x1 unit centred at zero.
     public class Sprite : Object
     {
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+        public Vector3 size = new Vector3(1, 1, 0); // (host) the placeholder's size in world units
+        public Bounds bounds => new Bounds(Vector3.zero, size);
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
