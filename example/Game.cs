@@ -132,6 +132,7 @@ public static class Game
         s.Append(Scenes.BossStatus());
         s.Append(Scenes.MenuStatus());
         s.Append(Scenes.ModeStatus());
+        s.Append(Scenes.ArenaStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));
         return s.ToString();
     }
