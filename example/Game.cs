@@ -112,8 +112,8 @@ public static class Game
         {
             ShipMain ship = ShipMain.instance;
             s.Append("\nship @" + P(ship.transform.position) + (ShipMain.dead ? " dead" : "") + " health " + HealthBar.instance.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture)
-                + " | weapon " + ship.activeWeapon.myName + " ammo " + HUD_Manager.instance.ammoText.text + " | fuel " + FuelCounter.instance.transform.localScale.x.ToString("0.00", CultureInfo.InvariantCulture));
-            s.Append("\nHUD: " + string.Join(" ", HUD_Manager.instance.weapons.Where(i => i).Select(i => i.myName + "@" + P(i.transform.position) + (i.active ? "*" : ""))) + " souls " + HUD_Manager.instance.soulText.text);
+                + " | weapon " + ship.activeWeapon.myName + " ammo " + HUD_Manager.instance.ammoText.text + " | fuel " + (FuelCounter.instance.transform.localScale.x * FuelCounter.instance.transform.localScale.y).ToString("0.00", CultureInfo.InvariantCulture));
+            s.Append("\nHUD: " + string.Join(" ", HUD_Manager.instance.weapons.Where(i => i).Select(i => i.myName + "@" + P(i.transform.position) + (i.myGraphic.sprite == HUD_Manager.instance.activeSprite ? "*" : ""))) + " souls " + HUD_Manager.instance.soulText.text);
         }
         s.Append(Scenes.MenuStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));

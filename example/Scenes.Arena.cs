@@ -23,6 +23,11 @@ public static partial class Scenes
     {
         switch (scene)
         {
+            case "Section2": case "Section3": case "Section4":
+                ChapterContent(scene[7] - '0', waves);
+                // Until the chapter's own boss is built: Section1's.
+                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = B.Prefab("SnakeBoss (placeholder)"); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
+                break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
                 ClassicWaves(waves, (typeof(RunnerToTheSide), 0, 3, 3), (typeof(ChaserToTheSide), 1, 4, 2), (typeof(RunnerParty), 1, 5, 3),
@@ -463,6 +468,7 @@ public static partial class Scenes
         Label("cinematic", cinematic.transform);
         GameObject pause = HudButton("pause", hud.transform, 8, 4.5f);
         pause.Add<PauseButton>(p => p.pauseMenu = PauseMenu(p, hud.transform));
+        Button("hideHud", rig, () => hm.ToggleHide());
         hm.HUD = hudRect;
         hm.returnSlot = B.Obj("returnSlot", hud.transform, 7, -4.5f).transform;
         hm.weaponSlots = Enumerable.Range(0, 7).Select(i => B.Obj("slot" + i, hud.transform, -8 + 1.3f * i, -4.5f).transform).ToArray();

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// J10, J17-J21 as a player drives them in the arena.
+public class PlayJobsTests
+{
+    // A fresh world whose save holds these keys, in this scene; `wave` waits for the first wave.
+    public static void Play(string scene, bool wave = true, params (string key, object value)[] save)
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        foreach (var (key, value) in save) ES3.Save(key, value, "SaveData.es3");
+        World.Fresh(save: Application.persistentDataPath);
+        SceneManager.LoadScene(scene);
+        Engine.Step(Game.Frame);
+        Game.Wait(wave ? 9 : 1);
+    }
+
+    public static bool Until(Func<bool> done, float seconds = 10)
+    {
+        for (float t = 0; t < seconds && !done(); t += Game.Frame) Engine.Step(Game.Frame);
+        return done();
+    }
+
+    public static ShipMain Ship => ShipMain.instance;
+    static void Tap(float x, float y) => Game.Command(FormattableString.Invariant($"tap {x} {y}"));
+
+    [Fact]
+    public void J10_EveryClassicWaveIsInAChapterAndTheRunGoesWaveByWave()
+    {
+        var types = new[] { "Section4", "Section3", "Section2", "Section1" }.SelectMany(s =>
+        {
+            Play(s, wave: false);
+            return Scenes.Built.WaveManager.waves.Select(w => w.GetType().Name);
+        }).ToHashSet();
+        Assert.Superset(new[] { "ChargerToTheSide", "ChaserToTheSide", "CreeperParty", "MixedParty", "MultiPurposeWave", "RunnerCorridor",
+            "RunnerParty", "RunnerToTheSide", "SawParty", "SheilderWave", "TickCreeperParty", "TickParty" }.ToHashSet(), types);
+
+        WaveManager wm = Scenes.Built.WaveManager;
+        Assert.Equal("boss", wm.thisRun.Last().myWave.type);
+        Assert.InRange(wm.thisRun.Count - 1, wm.minLength, wm.maxLength + 1);
+        Game.Wait(9);
+        Assert.Equal(1, EventController.instance.waveNumber);
+        Assert.Equal(GameChanger.instance.width / 2, GameChanger.instance.rightWall.position.x, 1);
+        Assert.Equal(CamController.instance.defaultCamSize, Camera.main.orthographicSize, 1);
+        Assert.True(Until(() => EnemyManager.instance.enemiesOnScreen.Count > 0));
+        while (EventController.instance.waveNumber == 1 && Until(() => EnemyManager.instance.enemiesOnScreenScripts.Any(e => e.alive)))
+            foreach (BaseEnemy e in EnemyManager.instance.enemiesOnScreenScripts.Where(e => e.alive).ToArray()) e.InflictDamage(99, 0, 0, e.transform.position);
+        Assert.Equal(2, EventController.instance.waveNumber);
+    }
+
+    [Fact]
+    public void J17_IconsCycleButtonsAndTheSlowedChoiceEndedByATouch()
+    {
+        Play("Section1", true, ("shotgunEquipped", true), ("shotgunSlot", 1), ("minigunEquipped", true), ("minigunSlot", 2));
+        HUD_Manager hud = HUD_Manager.instance;
+        Assert.Equal(new[] { "standard", "shotgun", "minigun" }, hud.weapons.Select(w => w.myName));
+        Game.Click("activeWeapon");
+        Game.Wait(0.1f);
+        Assert.Equal(0.05f, Time.timeScale);
+        Game.Click("shotgun");
+        Assert.Equal("shotgun", Ship.activeWeapon.myName);
+        Assert.Equal(hud.activeSprite, hud.weapons[1].myGraphic.sprite);
+        Assert.Equal("shotgun", ShuffleHud.instance.weaponImage.sprite.name);
+        Game.Click("shotgun");   // the weapon already in hand: nothing changes
+        Game.Click("cycleRight");
+        Assert.Equal("minigun", Ship.activeWeapon.myName);
+        Game.Click("cycleRight");
+        Game.Click("cycleLeft");
+        Assert.Equal("minigun", Ship.activeWeapon.myName);
+        Assert.Equal(0.05f, Time.timeScale);
+        Tap(0, 3);
+        Game.Wait(0.1f);
+        Assert.Equal(1, Time.timeScale);
+        Game.Click("hideHud");
+        Game.Click("hideHud");
+        Assert.Equal(2000, hud.HUD.anchoredPosition.y);
+    }
+
+    [Fact]
+    public void J18_TimeSlowsNearAnEnemyWhileFuelBurnsAndBarsScaleByUpgrades()
+    {
+        Play("Section1", true, ("fuelLevel", 1), ("healthLevel", 2));
+        Assert.Equal(380, FuelCounter.instance.bs.black.sizeDelta.x);
+        Assert.Equal(460, HealthBar.instance.bs.black.sizeDelta.x);
+        Assert.True(Until(() => Time.timeScale == 0.3f));
+        float fuel = FuelCounter.instance.transform.localScale.x;
+        Game.Wait(0.3f);
+        Assert.True(FuelCounter.instance.transform.localScale.x < fuel - 0.05f);
+        BaseEnemy runner = EnemyManager.instance.enemiesOnScreenScripts.Single();
+        Tap(runner.transform.position.x, runner.transform.position.y);
+        Game.Wait(1);
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(FuelCounter.instance.transform.localScale.x > fuel);
+    }
+
+    [Fact]
+    public void J19_AGripHoldsTheShipUntilTapsPushItAway()
+    {
+        Play("Section1");
+        Assert.True(Until(() => Ship.gripped));
+        Assert.Equal("escape", Ship.activeWeapon.myName);
+        Assert.True(AudioManager.instance.GetComponents<AudioSource>().Single(s => s.clip.name == "screaming").isPlaying);
+        Game.Wait(0.5f);
+        Assert.True(HealthBar.instance.transform.localScale.x < 1);
+        Vector3 e = Ship.gripEnemy.transform.position;
+        for (int i = 0; i < 5 && Ship.gripped; i++) Tap(-e.x * 10, -e.y * 10);
+        Assert.True(Until(() => !Ship.gripped, 3));
+        Assert.Equal("standard", Ship.activeWeapon.myName);
+    }
+
+    [Fact]
+    public void J20_AWallStunsTheShipThenControlReturns()
+    {
+        Play("Section1");
+        BaseWeapon standard = Ship.activeWeapon;
+        for (int i = 0; i < 4 && Ship.activeWeapon.myName != "stunned"; i++)
+        {
+            Tap(GameChanger.instance.rightWall.position.x, Ship.transform.position.y);
+            Until(() => Ship.activeWeapon.myName == "stunned", 0.5f);
+        }
+        Assert.Equal("stunned", Ship.activeWeapon.myName);
+        int ammo = standard.ammo;
+        Tap(0, 0);   // no control while stunned: no shot
+        Assert.Equal(ammo, standard.ammo);
+        Game.Wait(0.8f);
+        Assert.Equal("stunned", Ship.activeWeapon.myName);
+        Game.Wait(0.4f);
+        Assert.Equal("standard", Ship.activeWeapon.myName);
+    }
+
+    [Fact]
+    public void J21_DropsRefillBankAndVanish()
+    {
+        Play("Section1", false, ("magnetLevel", 3), ("ammoPotencyLevel", 2), ("healthPotencyLevel", 1));
+        GameObject Drop(string pool, float x, float y)
+        {
+            GameObject d = PoolManager.instance.pools[pool].GetObject(new Vector3(x, y, 0), Quaternion.identity);
+            d.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            return d;
+        }
+        Ship.activeWeapon.ammo = 4;
+        Ship.InflictDamage(Vector2.up, 8);
+        Drop("ammo", 0, 0);
+        Drop("health", 0, 0);
+        Engine.Step(Game.Frame);
+        Assert.Equal(10, Ship.activeWeapon.ammo);
+        Assert.Equal(0.9f, HealthBar.instance.transform.localScale.x, 3);
+
+        int souls = StatsHolder.instance.soulsBanked;
+        CoinScript near = Drop("coins", 1, 0).GetComponent<CoinScript>();
+        GameObject far = Drop("coins", 4, 4);
+        Assert.True(Until(() => !near.gameObject.activeSelf, 1));
+        Assert.Equal(souls + near.value, StatsHolder.instance.soulsBanked);
+        Assert.Equal(near.value, GameChanger.instance.money);
+        Assert.Equal(StatsHolder.instance.soulsBanked.ToString(), HUD_Manager.instance.soulText.text);
+        Assert.True(Until(() => !far.GetComponent<SpriteRenderer>().enabled, 7));
+        Assert.True(far.activeSelf);
+        Game.Wait(2.1f);
+        Assert.False(far.activeSelf);
+    }
+}
