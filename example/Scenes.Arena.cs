@@ -26,9 +26,13 @@ public static partial class Scenes
         {
             case "Endless": Endless(waves); break;
             case "Section2":
-                Chapter(2, "CHAPTER 2", "Section 2");
-                ClassicWaves(waves, (typeof(ChaserToTheSide), 0, 4, 2), (typeof(CreeperParty), 0, 5, 3), (typeof(TickParty), 1, 6, 2), (typeof(TickCreeperParty), 2, 8, 2));
+                ChapterContent(2, waves);
                 BossWave<SnakeBoy>(waves, w => { w.snakeBoy = Queen(); w.position = new Vector3(0, 20, 0); w.rotation = Quaternion.Euler(0, 0, 180); });
+                break;
+            case "Section3": case "Section4":
+                ChapterContent(scene[7] - '0', waves);
+                // Until the chapter's own boss is built: Section1's.
+                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = B.Prefab("SnakeBoss (placeholder)"); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
                 break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
@@ -477,6 +481,7 @@ public static partial class Scenes
         Label("cinematic", cinematic.transform);
         GameObject pause = HudButton("pause", hud.transform, 8, 4.5f);
         pause.Add<PauseButton>(p => p.pauseMenu = PauseMenu(p, hud.transform));
+        Button("hideHud", rig, () => hm.ToggleHide());
         hm.HUD = hudRect;
         hm.returnSlot = B.Obj("returnSlot", hud.transform, 7, -4.5f).transform;
         hm.weaponSlots = Enumerable.Range(0, 7).Select(i => B.Obj("slot" + i, hud.transform, -8 + 1.3f * i, -4.5f).transform).ToArray();
