@@ -116,6 +116,7 @@ public static class Game
             s.Append("\nHUD: " + string.Join(" ", HUD_Manager.instance.weapons.Where(i => i).Select(i => i.myName + "@" + P(i.transform.position) + (i.active ? "*" : ""))) + " souls " + HUD_Manager.instance.soulText.text);
         }
         s.Append(Scenes.MenuStatus());
+        s.Append(Scenes.BossStatus());
         s.Append("\nbuttons: " + string.Join(" ", ClickButton.OnScreen().Select(b => b.name)));
         return s.ToString();
     }

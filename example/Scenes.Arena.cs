@@ -23,6 +23,8 @@ public static partial class Scenes
     {
         switch (scene)
         {
+            case "Section3": Section3(waves); break;
+            case "Section4": Section4(waves); break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
                 ClassicWaves(waves, (typeof(RunnerToTheSide), 0, 3, 3), (typeof(ChaserToTheSide), 1, 4, 2), (typeof(RunnerParty), 1, 5, 3),
