@@ -29,11 +29,8 @@ public static partial class Scenes
                 ChapterContent(2, waves);
                 BossWave<SnakeBoy>(waves, w => { w.snakeBoy = Queen(); w.position = new Vector3(0, 20, 0); w.rotation = Quaternion.Euler(0, 0, 180); });
                 break;
-            case "Section3": case "Section4":
-                ChapterContent(scene[7] - '0', waves);
-                // Until the chapter's own boss is built: Section1's.
-                BossWave<SnakeBoy>(waves, w => { w.snakeBoy = B.Prefab("SnakeBoss (placeholder)"); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
-                break;
+            case "Section3": Section3(waves); break;
+            case "Section4": Section4(waves); break;
             default:
                 Chapter(1, "CHAPTER 1", "Section 1");
                 ClassicWaves(waves, (typeof(RunnerToTheSide), 0, 3, 3), (typeof(ChaserToTheSide), 1, 4, 2), (typeof(RunnerParty), 1, 5, 3),

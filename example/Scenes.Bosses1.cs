@@ -138,14 +138,13 @@ public static partial class Scenes
     }
 
     // What a player sees of the bosses on screen, for `status`.
-    public static string BossStatus()
+    public static string ChapterBossStatus()
     {
         string F(float v) => v.ToString("0.#", CultureInfo.InvariantCulture);
         var parts = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).Select(m => m switch
         {
             SnakeHead h => "snake phase " + h.phase + " hp " + F(h.health) + " segments " + h.snake_tail.Count(t => t),
             SpiderQueen q => "spider queen hp " + F(q.health) + (q.myBod.color == q.SecondFormColour ? " red" : ""),
-            SpideQueenThirdForm t => "third form hp " + F(t.GetComponent<StandaloneHealthManager>().health),
             _ => null,
         }).Where(p => p != null).ToArray();
         return parts.Length > 0 ? "\nboss: " + string.Join(" | ", parts) : "";

@@ -1,4 +1,4 @@
-// The classic waves of chapters 2 to 4 (Section1's are in SceneContent), and MultiPurposeWave's data:
+// The classic waves of chapters 2 and 3 (Section1's are in SceneContent; Section4 is the final boss alone), and MultiPurposeWave's data:
 // the waves that bring the enemies no wave class names (hunter, stalker, impaler, shooter, nanobot).
 using System;
 using UnityEngine;
@@ -14,17 +14,14 @@ public static partial class Scenes
             (typeof(ChargerToTheSide), 1, 8, 2), (typeof(TickCreeperParty), 2, 99, 2), (typeof(MixedParty), 2, 99, 1) },
         new[] { (typeof(ChargerToTheSide), 0, 6, 3), (typeof(SawParty), 1, 8, 2), (typeof(RunnerCorridor), 0, 99, 1),
             (typeof(TickCreeperParty), 2, 99, 2), (typeof(SheilderWave), 3, 99, 1) },
-        new[] { (typeof(MixedParty), 0, 99, 2), (typeof(SheilderWave), 2, 99, 2), (typeof(SawParty), 1, 99, 1), (typeof(TickParty), 1, 99, 1) },
     };
 
-    // A MultiPurposeWave per chapter 2..4: room, camera size, and its spawn routines (name, enemies, chances, sides).
+    // A MultiPurposeWave per chapter 2 and 3: room, camera size, and its spawn routines (name, enemies, chances, sides).
     static readonly (int min, int max, float width, float height, float cam, (string[] names, int[] chances, Direction[] sides)[] routines)[] Multi =
     {
         (1, 99, 30, 20, 7, new[] { (new[] { "runner", "hunter", "stalker" }, new[] { 3, 1, 1 }, new[] { Direction.left, Direction.right }) }),
         (1, 99, 40, 30, 8, new[] { (new[] { "chaser", "shooter", "impaler" }, new[] { 3, 1, 1 }, new[] { Direction.up, Direction.down }),
-            (new[] { "runner", "stalker" }, new[] { 2, 1 }, new[] { Direction.left }) }),
-        (1, 99, 40, 30, 8, new[] { (new[] { "runner", "nanobot", "shooter", "impaler", "hunter" }, new[] { 3, 1, 1, 1, 1 },
-            new[] { Direction.up, Direction.down, Direction.left, Direction.right }) }),
+            (new[] { "runner", "stalker", "nanobot" }, new[] { 2, 1, 1 }, new[] { Direction.left }) }),
     };
 
     static void ChapterContent(int chapter, Transform waves)

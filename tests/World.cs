@@ -10,6 +10,7 @@ public static class World
     public static string Fresh(bool arcade = false, bool beta = false, string save = null)
     {
         save ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        UnityEngine.Random.InitState(1);
         Game.Start(save, arcade, beta);
         return save;
     }
