@@ -86,6 +86,14 @@ public static partial class Scenes
         foreach (var (state, time, function) in new[] { ("shake", 0.6f, "ShakeSpawn"), ("shake", 1.2f, "EndShake"), ("ticks", 0.3f, "SpawnTick"),
             ("ticks", 0.6f, "SpawnTick"), ("ticks", 0.9f, "SpawnTick"), ("ticks", 1.2f, "EndTicks") })
             q.myAnim.AddEvent(state, time, function);
+        // Her molt bursts the egg sacks on her back (chasers) and leaves her old skin behind.
+        go.Add<SackScript>(k => { k.leftSack = B.Obj("leftSack", go.transform, -1, -1); k.rightSack = B.Obj("rightSack", go.transform, 1, -1); });
+        GameObject skin = B.Obj("moltedSkin", go.transform);
+        Art(skin);
+        skin.SetActive(false);
+        go.Add<ActivateGameObject>();
+        q.myAnim.AddEvent("red", 0.5f, "Burst");
+        q.myAnim.AddEvent("red", 0.5f, "Activate", skin);
         Loop(go, "run", 0.25f, "Step");
         return go;
     }

@@ -75,6 +75,8 @@ public class BossTests1
         queen.health = 0;
         Assert.True(Play(10, () => queen.transform.localScale.x > 1));
         Assert.Equal(Color.red, queen.myBod.color);
+        Assert.True(Play(1, () => queen.transform.Find("moltedSkin").gameObject.activeSelf));
+        Assert.True(EnemyManager.instance.enemiesOnScreenScripts.Count(e => e.enemyType == "chaser") >= 4);
         Assert.True(Play(60, () => Object.FindObjectOfType<SpideQueenThirdForm>() != null));
         Assert.False(queen);
 
