@@ -12,9 +12,7 @@ public class BossTests2
     // Enters a section whose run is its boss wave alone; the chapter title is skipped (seen before).
     static void EnterBoss(string scene, System.Action before = null)
     {
-        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boss-test-" + System.Guid.NewGuid().ToString("N"));
-        ES3.Save("standardLevel", 2, "SaveData.es3");   // a late-game ship: 16 shots
-        World.Fresh(save: Application.persistentDataPath);
+        World.Fresh(false, "SaveData.es3", ("standardLevel", 2));   // a late-game ship: 16 shots
         SceneManager.LoadScene(scene);
         Scenes.Built.WaveManager.maxLength = 0;
         StatsHolder.instance.chapterDisplay = false;
@@ -22,12 +20,6 @@ public class BossTests2
         Engine.Step(Game.Frame);
     }
 
-    static void Until(System.Func<bool> done, float seconds = 10)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f) Game.Wait(0.1f);
-    }
-
-    static void Tap(Vector3 p) => Game.Command(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 
     // The player's shots at a part until its boss's health manager has taken a hit: taps when it is in reach, closes in (a tap glides
     // the ship about 10 units toward the touch), waits out stuns (the adds that grip it are struck down).
@@ -43,8 +35,8 @@ public class BossTests2
             bool solid = part.GetComponent<Collider2D>().enabled;
             if (ship.activeWeapon.myName == "escape") EnemyManager.instance.KillAll();   // the boss's adds are not under test
             else if (ship.activeWeapon.myName == "stunned" || (!solid && d < 3)) Game.Wait(0.2f);
-            else if (!solid && d < 7) Tap(s + new Vector3(s.x >= p.x ? 10 : -10, 0));
-            else { Tap(p); taps--; }
+            else if (!solid && d < 7) World.Tap(s + new Vector3(s.x >= p.x ? 10 : -10, 0));
+            else { World.Tap(p); taps--; }
             Game.Wait(0.5f);
         }
     }
@@ -63,21 +55,21 @@ public class BossTests2
         Assert.Equal(shm.MaxHealth, shm.health);          // a fist is armour
         shm.health = shm.MaxHealth * 0.6f + 1;
         Shoot(core, shm);
-        Until(() => engine.redFlame.activeSelf);
+        World.Until(() => engine.redFlame.activeSelf);
         Assert.Equal(engine.secondFormColor, engine.myRend.color);
         Assert.True(engine.redFlame.activeSelf);
         Assert.Equal("red-hit", core.vitalParticles);
 
         shm.health = 1;
         Shoot(core, shm);
-        Until(() => !engine);
+        World.Until(() => !engine);
         Assert.False(engine);
         SpideQueenThirdForm third = Find<SpideQueenThirdForm>();
         Assert.True(Engine.Objects.Count(o => o.GetComponent<CoinScript>()) > 100);   // it burst into souls
         StandaloneHealthManager queen = third.GetComponent<StandaloneHealthManager>();
         queen.health = 1;
         Shoot(third.GetComponentsInChildren<Damager>().First(d => d.vitleOrgan), queen);
-        Until(() => ClickButton.OnScreen().Any(b => b.name == "nextChapter"), 25);
+        World.Until(() => ClickButton.OnScreen().Any(b => b.name == "nextChapter"), 25);
         Assert.Equal(4, StatsHolder.instance.chapter);
         Assert.Contains("nextChapter", ClickButton.OnScreen().Select(b => b.name));
     }
@@ -95,16 +87,16 @@ public class BossTests2
         {
             bool marionette = form % 2 == 1;
             StandaloneHealthManager shm = marionette ? fb.marionetScript.shm : fb.demonScript.shm;
-            Until(() => shm.gameObject.activeInHierarchy);   // the last form's "dead" clip or the fade
+            World.Until(() => shm.gameObject.activeInHierarchy);   // the last form's "dead" clip or the fade
             Assert.True(shm.gameObject.activeInHierarchy);
             Assert.NotEqual(marionette, fb.bigDemon.activeSelf);
-            Until(() => marionette || fb.demonScript.active);
+            World.Until(() => marionette || fb.demonScript.active);
             shm.health = 1;
             Damager vital = shm.GetComponentsInChildren<Damager>().First(d => d.vitleOrgan);
             Shoot(vital, shm, 12);
             Assert.True(shm.health <= 0);
         }
-        Until(() => fb.demonScript.credits.activeSelf);
+        World.Until(() => fb.demonScript.credits.activeSelf);
         Assert.True(fb.demonScript.credits.activeSelf);
         Assert.False(ShipMain.instance.gameObject.activeSelf);
         Assert.Equal(5, StatsHolder.instance.chapter);

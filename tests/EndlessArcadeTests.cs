@@ -7,35 +7,22 @@ using Xunit;
 
 public class EndlessArcadeTests
 {
-    // A fresh world whose save (file) holds the given keys.
-    static string Fresh(bool arcade, string file, params (string key, object value)[] keys)
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
-        Application.persistentDataPath = dir;
-        foreach (var k in keys) ES3.Save(k.key, k.value, file);
-        return World.Fresh(arcade, save: dir);
-    }
-
     // Enters a scene with the chapter title already seen: play starts after the 1.5 s fade.
     static void Enter(string scene)
     {
         StatsHolder.instance.chapterDisplay = false;
-        SceneManager.LoadScene(scene);
-        Engine.Step(Game.Frame);
+        World.Enter(scene);
     }
-
-    static T[] Active<T>() where T : Component => Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
 
     static T Mutator<T>() where T : BaseMutator => MutatorManager.instance.mutators.OfType<T>().Single();
 
-    static void Tap(Vector3 p) => Game.Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 
     // J36: chapter 5 continues into Endless; each random wave sets a room and camera; at a high curse a
     // mutator starts with it; the run's last wave, EndlessEnd, purifies and leads to the next endless run.
     [Fact]
     public void ChapterFiveContinuesIntoEndlessRoomsWithMutatorsUntilTheEndPurifies()
     {
-        Fresh(false, "SaveData.es3", ("chapter", 5), ("Curse", 30), ("started", true));
+        World.Fresh(false, "SaveData.es3", ("chapter", 5), ("Curse", 30), ("started", true));
         Game.Command("click continue");
         Game.Wait(14);
         Assert.Equal("Endless", SceneManager.GetActiveScene().name);
@@ -44,7 +31,7 @@ public class EndlessArcadeTests
         Assert.InRange(cam, 6, 9);
         Assert.InRange(GameChanger.instance.width, cam * 3, cam * 6);
         Assert.InRange(GameChanger.instance.height, cam * 2, cam * 6);
-        Assert.True(Active<MaceEnemy>().Length + Active<Web>().Length > 0);
+        Assert.True(World.Active<MaceEnemy>() + World.Active<Web>() > 0);
 
         WaveManager wm = Object.FindObjectOfType<WaveManager>();
         Assert.IsType<EndlessEnd>(wm.thisRun.Last().myWave);
@@ -62,7 +49,7 @@ public class EndlessArcadeTests
     [Fact]
     public void ArcadeSkipsTheTitlePausesBetweenWavesAndDeathResetsTheArcadeSave()
     {
-        string dir = Fresh(true, "Arcade.es3", ("standardLevel", 2));
+        string dir = World.Fresh(true, "Arcade.es3", ("standardLevel", 2));
         Assert.Equal(2, StatsHolder.instance.weaponsDict["standard"].level);
         Game.Command("click newgame");
         Game.Wait(3.5f);
@@ -73,7 +60,7 @@ public class EndlessArcadeTests
         for (int i = 0; i < 900 && EventController.instance.waveNumber == 1; i++)
         {
             juice = Mathf.Max(juice, ScoreBar.instance.juice);
-            if (EnemyManager.instance.enemiesOnScreenScripts.FirstOrDefault(e => e.alive) is BaseEnemy enemy) { Tap(enemy.transform.position); Game.Wait(0.2f); }
+            if (EnemyManager.instance.enemiesOnScreenScripts.FirstOrDefault(e => e.alive) is BaseEnemy enemy) { World.Tap(enemy.transform.position); Game.Wait(0.2f); }
             Engine.Step(Game.Frame);
         }
         Assert.True(juice > 0);
@@ -157,10 +144,10 @@ public class EndlessArcadeTests
 
         mm.GetMutator(1);
         Game.Wait(1.5f);
-        Assert.Empty(Active<MaceEnemy>());
+        Assert.Equal(0, World.Active<MaceEnemy>());
         mm.GetMutator(30);
         Game.Wait(2.5f);
-        Assert.True(Active<MaceEnemy>().Length + Active<Web>().Length > 0);
+        Assert.True(World.Active<MaceEnemy>() + World.Active<Web>() > 0);
     }
 
     // A web set across the ship grips it (the escape weapon) until taps pull it 4 away; shooting one
@@ -181,7 +168,7 @@ public class EndlessArcadeTests
         Game.Wait(0.5f);
         Assert.Equal("standard", ShipMain.instance.activeWeapon.myName);
 
-        for (int i = 0; i < 4 && !web.dead; i++) { Tap(web.startConnect.transform.position); Game.Wait(0.3f); }
+        for (int i = 0; i < 4 && !web.dead; i++) { World.Tap(web.startConnect.transform.position); Game.Wait(0.3f); }
         Assert.True(web.dead);
         Game.Wait(2);
         Assert.False(web.gameObject.activeSelf);

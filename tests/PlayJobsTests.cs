@@ -11,22 +11,13 @@ public class PlayJobsTests
     // A fresh world whose save holds these keys, in this scene; `wave` waits for the first wave.
     public static void Play(string scene, bool wave = true, params (string key, object value)[] save)
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        foreach (var (key, value) in save) ES3.Save(key, value, "SaveData.es3");
-        World.Fresh(save: Application.persistentDataPath);
-        SceneManager.LoadScene(scene);
-        Engine.Step(Game.Frame);
+        World.Fresh(false, "SaveData.es3", save);
+        World.Enter(scene);
         Game.Wait(wave ? 9 : 1);
     }
 
-    public static bool Until(Func<bool> done, float seconds = 10)
-    {
-        for (float t = 0; t < seconds && !done(); t += Game.Frame) Engine.Step(Game.Frame);
-        return done();
-    }
-
     public static ShipMain Ship => ShipMain.instance;
-    static void Tap(float x, float y) => Game.Command(FormattableString.Invariant($"tap {x} {y}"));
+    static void Tap(float x, float y) => World.Tap(new Vector3(x, y));
 
     [Fact]
     public void J10_EveryClassicWaveIsInAChapterAndTheRunGoesWaveByWave()
@@ -46,8 +37,8 @@ public class PlayJobsTests
         Assert.Equal(1, EventController.instance.waveNumber);
         Assert.Equal(GameChanger.instance.width / 2, GameChanger.instance.rightWall.position.x, 1);
         Assert.Equal(CamController.instance.defaultCamSize, Camera.main.orthographicSize, 1);
-        Assert.True(Until(() => EnemyManager.instance.enemiesOnScreen.Count > 0));
-        while (EventController.instance.waveNumber == 1 && Until(() => EnemyManager.instance.enemiesOnScreenScripts.Any(e => e.alive)))
+        Assert.True(World.Until(() => EnemyManager.instance.enemiesOnScreen.Count > 0));
+        while (EventController.instance.waveNumber == 1 && World.Until(() => EnemyManager.instance.enemiesOnScreenScripts.Any(e => e.alive)))
             foreach (BaseEnemy e in EnemyManager.instance.enemiesOnScreenScripts.Where(e => e.alive).ToArray()) e.InflictDamage(99, 0, 0, e.transform.position);
         Assert.Equal(2, EventController.instance.waveNumber);
     }
@@ -86,7 +77,7 @@ public class PlayJobsTests
         Play("Section1", true, ("fuelLevel", 1), ("healthLevel", 2));
         Assert.Equal(380, FuelCounter.instance.bs.black.sizeDelta.x);
         Assert.Equal(460, HealthBar.instance.bs.black.sizeDelta.x);
-        Assert.True(Until(() => Time.timeScale == 0.3f));
+        Assert.True(World.Until(() => Time.timeScale == 0.3f));
         float fuel = FuelCounter.instance.transform.localScale.x;
         Game.Wait(0.3f);
         Assert.True(FuelCounter.instance.transform.localScale.x < fuel - 0.05f);
@@ -101,14 +92,14 @@ public class PlayJobsTests
     public void J19_AGripHoldsTheShipUntilTapsPushItAway()
     {
         Play("Section1");
-        Assert.True(Until(() => Ship.gripped));
+        Assert.True(World.Until(() => Ship.gripped));
         Assert.Equal("escape", Ship.activeWeapon.myName);
         Assert.True(AudioManager.instance.GetComponents<AudioSource>().Single(s => s.clip.name == "screaming").isPlaying);
         Game.Wait(0.5f);
         Assert.True(HealthBar.instance.transform.localScale.x < 1);
         Vector3 e = Ship.gripEnemy.transform.position;
         for (int i = 0; i < 5 && Ship.gripped; i++) Tap(-e.x * 10, -e.y * 10);
-        Assert.True(Until(() => !Ship.gripped, 3));
+        Assert.True(World.Until(() => !Ship.gripped, 3));
         Assert.Equal("standard", Ship.activeWeapon.myName);
     }
 
@@ -120,7 +111,7 @@ public class PlayJobsTests
         for (int i = 0; i < 4 && Ship.activeWeapon.myName != "stunned"; i++)
         {
             Tap(GameChanger.instance.rightWall.position.x, Ship.transform.position.y);
-            Until(() => Ship.activeWeapon.myName == "stunned", 0.5f);
+            World.Until(() => Ship.activeWeapon.myName == "stunned", 0.5f);
         }
         Assert.Equal("stunned", Ship.activeWeapon.myName);
         int ammo = standard.ammo;
@@ -153,11 +144,11 @@ public class PlayJobsTests
         int souls = StatsHolder.instance.soulsBanked;
         CoinScript near = Drop("coins", 1, 0).GetComponent<CoinScript>();
         GameObject far = Drop("coins", 4, 4);
-        Assert.True(Until(() => !near.gameObject.activeSelf, 1));
+        Assert.True(World.Until(() => !near.gameObject.activeSelf, 1));
         Assert.Equal(souls + near.value, StatsHolder.instance.soulsBanked);
         Assert.Equal(near.value, GameChanger.instance.money);
         Assert.Equal(StatsHolder.instance.soulsBanked.ToString(), HUD_Manager.instance.soulText.text);
-        Assert.True(Until(() => !far.GetComponent<SpriteRenderer>().enabled, 7));
+        Assert.True(World.Until(() => !far.GetComponent<SpriteRenderer>().enabled, 7));
         Assert.True(far.activeSelf);
         Game.Wait(2.1f);
         Assert.False(far.activeSelf);

@@ -13,13 +13,8 @@ public class WeaponTests
 
     static BaseWeapon Arena(string weapon = "standard")
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        string equip = weapon == "standard" ? "" : ", \"standardEquipped\": false, \"" + weapon + "Equipped\": true";
-        File.WriteAllText(Path.Combine(dir, "SaveData.es3"), "{\"chapterDisplay\": false" + equip + "}");
-        World.Fresh(save: dir);
-        SceneManager.LoadScene("Section1");
-        Engine.Step(Game.Frame);
+        World.Fresh(false, "SaveData.es3", ("chapterDisplay", false), ("standardEquipped", weapon == "standard"), (weapon + "Equipped", true));
+        World.Enter("Section1");
         Game.Wait(1.6f);
         Assert.False(GameChanger.instance.paused);
         Assert.Equal(weapon, Ship.activeWeapon.myName);
@@ -37,11 +32,7 @@ public class WeaponTests
         return e;
     }
 
-    static void Until(Func<bool> done, float seconds = 1)
-    {
-        for (float t = 0; t < seconds && !done(); t += Game.Frame) Engine.Step(Game.Frame);
-        Assert.True(done());
-    }
+    static void Until(Func<bool> done, float seconds = 1) => Assert.True(World.Until(done, seconds));
 
     static bool Playing(string sound) => AudioManager.instance.sounds.Single(s => s.clip.name == sound).source.isPlaying;
     static int Live(string name) => Engine.Objects.Count(o => o.activeInHierarchy && o.name.StartsWith(name + "(Clone)"));
