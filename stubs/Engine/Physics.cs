@@ -302,7 +302,7 @@ namespace UnityEngine
             Vector2 va = ra != null ? ra.velocity : Vector2.zero, vb = rb != null ? rb.velocity : Vector2.zero;
             Collision2D For(Collider2D self, Collider2D other, Rigidbody2D selfRb, Rigidbody2D otherRb, Vector2 rel) => new Collision2D
             {
-                collider = other, otherCollider = self, rigidbody = otherRb, otherRigidbody = selfRb, gameObject = other.go,
+                collider = other, otherCollider = self, rigidbody = otherRb, otherRigidbody = selfRb, gameObject = otherRb != null ? otherRb.gameObject : other.go,
                 relativeVelocity = rel,
                 contacts = new[] { new ContactPoint2D { point = point, collider = other, otherCollider = self, normal = ((Vector2)(self.Alive ? (Vector2)self.transform.position : point) - point).normalized } },
             };
