@@ -109,7 +109,7 @@ public static class Game
 
     static string P(Vector3 v) => v.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + v.y.ToString("0.0", CultureInfo.InvariantCulture);
 
-    static int Count<T>() where T : Component => Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<T>() != null);
+    public static int Count<T>() where T : Component => Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<T>() != null);
 
     public static string Status()
     {

@@ -130,12 +130,12 @@ public static partial class Scenes
         GameObject exploder = B.Obj("headExploder", go.transform, position.x, position.y + 7);
         Particles(exploder, 5);
         exploder.SetActive(false);
-        go.Add<ClipParts>(c => c.parts = new[] { Slap("leftSlap", -10.5f), Slap("rightSlap", 10.5f) });
+        go.Add<ActivateGameObject>();
         Animator anim = Anim(go, ("scream", 0.5f, "ScreamSpawn"), ("death", 1, "ExplodeHead"));
-        foreach (var (slap, i) in new[] { ("leftslap", 0), ("rightslap", 1) })
+        foreach (var (state, slap) in new[] { ("leftslap", Slap("leftSlap", -10.5f)), ("rightslap", Slap("rightSlap", 10.5f)) })
         {
-            anim.AddEvent(slap, 0.5f, "PartOn", i);
-            anim.AddEvent(slap, 0.9f, "PartOff", i);
+            anim.AddEvent(state, 0.5f, "Activate", slap);
+            anim.AddEvent(state, 0.9f, "DeActivate", slap);
         }
         go.Add<SpideQueenThirdForm>(t =>
         {
@@ -172,13 +172,4 @@ public class ClipLoop : MonoBehaviour
         t += Time.deltaTime;
         if (t >= period) { t -= period; SendMessage(function); }
     }
-}
-
-// Stands in for clip curves that turn parts on and off (the third form's slapping hands).
-public class ClipParts : MonoBehaviour
-{
-    public GameObject[] parts;
-
-    void PartOn(int i) => parts[i].SetActive(true);
-    void PartOff(int i) => parts[i].SetActive(false);
 }

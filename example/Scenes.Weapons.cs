@@ -6,8 +6,6 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    static int Shots<T>() where T : Component => Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<T>() != null);
-
     static bool Shown(string addOn) => ShipMain.instance.GetComponentsInChildren<Transform>().Any(t => t.gameObject.activeInHierarchy && t.name.StartsWith(addOn));
 
     public static string WeaponStatus()
@@ -19,7 +17,7 @@ public static partial class Scenes
         string[] sounds = AudioManager.instance.sounds.Where(s => s.source.isPlaying).Select(s => s.clip.name).ToArray();
         return "\nweapons: " + string.Join(" ", ship.weaponsList.Where(w => w.myStats != null && w.myStats.hasAmmo).Select(w => w.myName + " " + w.ammo))
             + " | speed " + F(ship.myRB.velocity.magnitude) + " facing " + F(ship.transform.eulerAngles.z)
-            + " | bullets " + Shots<Bullet>() + " clicks " + Engine.Objects.Count(o => o.activeInHierarchy && o.name.StartsWith("clicks(")) + " flames " + Shots<FlameCollider>() + " grenades " + Shots<Grenade>() + " blasts " + Shots<Explosion>()
+            + " | bullets " + Game.Count<Bullet>() + " clicks " + Engine.Objects.Count(o => o.activeInHierarchy && o.name.StartsWith("clicks(")) + " flames " + Game.Count<FlameCollider>() + " grenades " + Game.Count<Grenade>() + " blasts " + Game.Count<Explosion>()
             + (Shown("grenadeShell") ? " | shell" : "") + (Shown("kamikazeShell") ? " | kamikaze shell" : "") + (blade && blade.blade.activeInHierarchy ? " | blade out" : "")
             + " | camera " + F(Camera.main.orthographicSize) + " | sounds: " + string.Join(" ", sounds);
     }

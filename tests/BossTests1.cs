@@ -49,7 +49,7 @@ public class BossTests1
         head.health = head.maxHealth / 2;
         Assert.True(Play(3, () => head.myRend.color == Color.red));
         Assert.Equal(2, head.phase);
-        Assert.Equal(2, World.Active<HealthDrop>());
+        Assert.Equal(2, Game.Count<HealthDrop>());
         head.health = 0;
         Assert.True(Play(1, () => head.phase == 3));
         Assert.False(head.leftFang.enabled);
@@ -57,7 +57,7 @@ public class BossTests1
         Assert.True(Play(8, () => head.phase == 4));
         Assert.True(Play(10, () => !head));
         Assert.All(head.snake_tail, t => Assert.False(t));
-        Assert.True(World.Active<CoinScript>() + GameChanger.instance.money - banked >= 13 * head.coins);
+        Assert.True(Game.Count<CoinScript>() + GameChanger.instance.money - banked >= 13 * head.coins);
         Assert.Equal(2, StatsHolder.instance.chapter);
         Assert.True(Play(15, () => ClickButton.OnScreen().Any(b => b.name == "nextChapter")));
     }
@@ -81,7 +81,7 @@ public class BossTests1
         StandaloneHealthManager shm = Object.FindObjectOfType<SpideQueenThirdForm>().GetComponent<StandaloneHealthManager>();
         shm.health = 1;
         shm.AddDamage(5);
-        Assert.True(Play(3, () => World.Active<CoinScript>() > 20));
+        Assert.True(Play(3, () => Game.Count<CoinScript>() > 20));
         Assert.True(Play(10, () => StatsHolder.instance.chapter == 3));
         Assert.True(Play(15, () => ClickButton.OnScreen().Any(b => b.name == "nextChapter")));
     }

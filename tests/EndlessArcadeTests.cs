@@ -31,7 +31,7 @@ public class EndlessArcadeTests
         Assert.InRange(cam, 6, 9);
         Assert.InRange(GameChanger.instance.width, cam * 3, cam * 6);
         Assert.InRange(GameChanger.instance.height, cam * 2, cam * 6);
-        Assert.True(World.Active<MaceEnemy>() + World.Active<Web>() > 0);
+        Assert.True(Game.Count<MaceEnemy>() + Game.Count<Web>() > 0);
 
         WaveManager wm = Object.FindObjectOfType<WaveManager>();
         Assert.IsType<EndlessEnd>(wm.thisRun.Last().myWave);
@@ -144,10 +144,10 @@ public class EndlessArcadeTests
 
         mm.GetMutator(1);
         Game.Wait(1.5f);
-        Assert.Equal(0, World.Active<MaceEnemy>());
+        Assert.Equal(0, Game.Count<MaceEnemy>());
         mm.GetMutator(30);
         Game.Wait(2.5f);
-        Assert.True(World.Active<MaceEnemy>() + World.Active<Web>() > 0);
+        Assert.True(Game.Count<MaceEnemy>() + Game.Count<Web>() > 0);
     }
 
     // A web set across the ship grips it (the escape weapon) until taps pull it 4 away; shooting one

@@ -41,6 +41,4 @@ public static class World
     }
 
     public static void Tap(Vector3 p) => Game.Command(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-
-    public static int Active<T>() where T : Component => Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<T>() != null);
 }
