@@ -356,15 +356,17 @@ public static partial class Scenes
             GameObject wall = B.Obj(name, go.transform, x, y);
             wall.tag = "WALL";
             Art(wall);
-            wall.Add<BoxCollider2D>(b => b.size = new Vector2(w, h));
+            wall.Add<BoxCollider2D>(b => { b.size = new Vector2(w, h); b.offset = new Vector2(Math.Sign(x) * (w - 1) / 2, Math.Sign(y) * (h - 1) / 2); });
             return wall.transform;
         }
         return go.Add<GameChanger>(g =>
         {
-            // Walls are 1 thick, their middle on the bounds; the battleground is only sized (it touches nothing).
+            // A wall's position is on the bound and its inner face half a unit inside it; it is 3 thick, growing outward,
+            // so that no body (the kamikaze's launch is the fastest, 50 a second) crosses its middle in a frame.
+            // The battleground is only sized (it touches nothing).
             g.battleGround = go.Add<BoxCollider2D>(b => { b.isTrigger = true; b.enabled = false; });
-            g.topWall = Wall("topWall", 0, 6, 200, 1); g.botWall = Wall("botWall", 0, -6, 200, 1);
-            g.leftWall = Wall("leftWall", -10.5f, 0, 1, 200); g.rightWall = Wall("rightWall", 10.5f, 0, 1, 200);
+            g.topWall = Wall("topWall", 0, 6, 200, 3); g.botWall = Wall("botWall", 0, -6, 200, 3);
+            g.leftWall = Wall("leftWall", -10.5f, 0, 3, 200); g.rightWall = Wall("rightWall", 10.5f, 0, 3, 200);
             g.wallMoveSpeed = 10;
             g.mQ = new[] { 1f, 1f, 0f, 0f }; g.mI = new[] { 1f, 1f, 1f, 0.5f };
         });

@@ -10,7 +10,8 @@ public static partial class Scenes
     // (host) --boss: the run is the boss wave alone (WaveManager.maxLength 0, a path the code has).
     public static bool BossOnly;
 
-    // A boss's body: an enemy as BaseEnemy wants it, with eyes whose pupils follow the ship.
+    // A boss's body: an enemy as BaseEnemy wants it, with eyes whose pupils follow the ship. Bosses' bodies are kinematic: the walls
+    // don't stop them (the boss wave places them where the growing room will be; the snake leaves it and the queen charges in from outside).
     static T BossBody<T>(GameObject go, string type, float health, int coins, float radius, string layer) where T : BaseEnemy
     {
         go.tag = "ENEMY";
@@ -21,7 +22,7 @@ public static partial class Scenes
         Art(pupil).gameObject.Add<PupilScript>(p => { p.center = eye.transform; p.maxRadius = 0.15f; });
         return go.Add<T>(e =>
         {
-            e.rbe = go.Add<Rigidbody2D>(); e.myRend = Art(go); e.myAnim = go.Add<Animator>();
+            e.rbe = go.Add<Rigidbody2D>(r => r.isKinematic = true); e.myRend = Art(go); e.myAnim = go.Add<Animator>();
             e.excitePlayer = go.Add<AudioSource>(); e.deathPlayer = go.Add<AudioSource>();
             e.enemyType = type; e.maxHealth = e.health = health; e.coins = coins;
             e.turnRate = 2; e.excitementRange = 6; e.dangerFactor = 6; e.innactiveTime = 0.5f; e.freezeTime = 0.05f;

@@ -53,7 +53,7 @@ public static partial class Scenes
         red.SetActive(false);
         go.Add<TheEngine>(e =>
         {
-            e.rbe = go.Add<Rigidbody2D>();
+            e.rbe = go.Add<Rigidbody2D>(r => r.isKinematic = true);   // as BossBody's
             e.myRend = Art(go);
             e.myAnim = Anim(go,
                 ("spawn", 0.3f, "StartSpawnSaws"), ("spawn", 1, "SetIdle"),
@@ -140,7 +140,7 @@ public static partial class Scenes
         t.position = new Vector3(0, 25, 0);
         return go.Add<MarionetScript>(m =>
         {
-            m.myRB = go.Add<Rigidbody2D>();
+            m.myRB = go.Add<Rigidbody2D>(r => r.isKinematic = true);   // as BossBody's: it walks in from outside the walls (FinalBossManager)
             m.myAnim = Anim(go, ("spawn", 0.4f, "Spawn"), ("spawn", 1, "SetIdle"), ("run", 0.3f, "SetRun"), ("shake", 1, "SetIdle"), ("dead", 2, "NextForm"));
             m.shm = shm; m.followPoint = parts[1].transform;
             m.enemies1 = MList(("runner", 3), ("chaser", 2), ("stalker", 1));

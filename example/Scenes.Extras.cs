@@ -73,6 +73,8 @@ public static partial class Scenes
         Camera cam = Camera.main;
         string s = "\ncamera " + cam.name + " @" + P(cam.transform.position) + " size " + F(cam.orthographicSize)
             + (CamShake.instance.shaking ? " shaking" : "") + (GlitchManager.instance.glitch.enabled ? " glitching" : "")
+            + " | walls x " + F(GameChanger.instance.leftWall.position.x) + ".." + F(GameChanger.instance.rightWall.position.x)
+            + " y " + F(GameChanger.instance.botWall.position.y) + ".." + F(GameChanger.instance.topWall.position.y)
             + " | music bass " + F(m.bassTrack.volume) + " melody " + F(m.melodyTrack.volume) + " metal " + F(m.metalTrack.volume) + " choir " + F(m.choirTrack.volume)
             + " | power-ups: " + string.Join(" ", Object.FindObjectsOfType<Powerup>().Select(p => "@" + P(p.transform.position)));
         if (PauseButton.instance && PauseButton.instance.paused) s += " | PAUSED";

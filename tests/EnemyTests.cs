@@ -26,7 +26,7 @@ public class EnemyTests
         Assert.Equal("escape", Weapon);
 
         ShipMain.instance.InflictDamage(Vector2.zero, 100);
-        Game.Wait(2.5f);
+        Game.Wait(0.5f);   // then a second of flight, before the walls stop them
         float[] before = Enemies.Select(Dist).ToArray();
         Game.Wait(1);
         Assert.All(Enemies.Select((e, i) => Dist(e) - before[i]), d => Assert.True(d > 0.5f));

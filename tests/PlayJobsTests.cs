@@ -121,6 +121,13 @@ public class PlayJobsTests
         Assert.Equal("stunned", Ship.activeWeapon.myName);
         Game.Wait(0.4f);
         Assert.Equal("standard", Ship.activeWeapon.myName);
+        // Flung at the wall at the game's top speed (a blow of 50 from the left), its centre goes past the inner face within a frame:
+        // the wall puts it back and bounces it inside.
+        float face = GameChanger.instance.rightWall.position.x - 0.5f;
+        Ship.transform.position = new Vector3(face - 1.2f, 0, 0);
+        Ship.Stun(Ship.transform.position + Vector3.left, 0.5f, 50, 0);
+        Game.Wait(1);
+        Assert.True(Ship.transform.position.x < face && Ship.myRB.velocity.x < 0);
     }
 
     [Fact]

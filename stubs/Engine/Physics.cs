@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API (UnityEngine): plain 2D physics without a solver (bodies move by velocity; overlaps send trigger and collision messages).
+// Stand-in for Unity's engine API (UnityEngine): plain 2D physics without a solver (bodies move by velocity; static solids push dynamic bodies back out; overlaps send trigger and collision messages).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -145,6 +145,7 @@ namespace UnityEngine
             if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains(LayerPair(layer1, layer2));
+        const float Skin = 0.005f;
         internal static readonly Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 
         // A circle (center, radius) or an oriented box (center, x axis, half extents).
@@ -178,11 +179,32 @@ namespace UnityEngine
                 {
                     Shape circle = a.box ? b : a, bx = a.box ? a : b;
                     point = bx.Closest(circle.c);
-                    return (point - circle.c).sqrMagnitude <= circle.r * circle.r;
+                    bool overlap = (point - circle.c).sqrMagnitude <= circle.r * circle.r;
+                    // A centre inside the box: the point on its nearest face.
+                    if (point == circle.c && Depth(circle, bx, out Vector2 n, out float depth)) point = circle.c + n * (depth - circle.r);
+                    return overlap;
                 }
                 point = (a.c + b.c) / 2;
                 foreach (Vector2 axis in new[] { a.ux, a.uy, b.ux, b.uy })
                     if (Math.Abs(Vector2.Dot(b.c - a.c, axis)) > a.Extent(axis) + b.Extent(axis)) return false;
+                return true;
+            }
+
+            // The shortest way for a out of b: a unit normal from b towards a, and how deep a lies (false if apart).
+            internal static bool Depth(Shape a, Shape b, out Vector2 n, out float depth)
+            {
+                var axes = new List<Vector2>();
+                if (a.box) axes.AddRange(new[] { a.ux, a.uy });
+                if (b.box) axes.AddRange(new[] { b.ux, b.uy });
+                Vector2 k = !a.box && !b.box ? a.c - b.c : !a.box ? a.c - b.Closest(a.c) : !b.box ? a.Closest(b.c) - b.c : Vector2.zero;
+                axes.Add(k.sqrMagnitude > 1e-12f ? k.normalized : Vector2.up);
+                n = Vector2.zero; depth = float.PositiveInfinity;
+                foreach (Vector2 axis in axes)
+                {
+                    float s = Vector2.Dot(a.c - b.c, axis), o = a.Extent(axis) + b.Extent(axis) - Math.Abs(s);
+                    if (o <= 0) return false;
+                    if (o < depth) { depth = o; n = s < 0 ? -axis : axis; }
+                }
                 return true;
             }
 
@@ -264,6 +286,21 @@ namespace UnityEngine
                 if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
             }
             List<Collider2D> cols = Colliders(AllLayers);
+            // Static solids (non-trigger, no rigidbody) push a dynamic body back out the shortest way and take the velocity
+            // that goes into them; a skin of overlap is left so that a body at rest on a wall stays in contact.
+            var solids = cols.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            foreach (Collider2D c in cols)
+            {
+                Rigidbody2D body = c.attachedRigidbody;
+                if (c.isTrigger || body == null || body.isKinematic) continue;
+                foreach (Collider2D s in solids)
+                {
+                    if (ignoredLayers.Contains(LayerPair(c.go.layer, s.go.layer)) || !Shape.Depth(c.Shape(), s.Shape(), out Vector2 n, out float depth) || depth <= Skin) continue;
+                    body.transform.position += (Vector3)(n * (depth - Skin));
+                    float into = Vector2.Dot(body.velocity, n);
+                    if (into < 0) body.velocity -= n * into;
+                }
+            }
             var shapes = cols.Select(c => c.Shape()).ToArray();
             var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
             var seen = new HashSet<(int, int)>();
