@@ -130,7 +130,7 @@ public class ArenaTests
         Assert.True(scream.source.isPlaying);
         Assert.Equal(GameChanger.instance.mI, new[] { Music.bassTrackVolume, Music.melodyTrackVolume, Music.metalTrackVolume, Music.choirTrackVolume });
         EnemyManager.instance.HitEnemy(runner.gameObject, 100, 0, 0, Vector2.zero);
-        Game.Wait(1);
+        Game.Wait(2);
         Assert.False(scream.source.isPlaying);
         Assert.Equal(1, Music.metalTrackVolume);
         Game.Wait(3.5f);

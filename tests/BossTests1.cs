@@ -17,14 +17,14 @@ public class BossTests1
         return Play(15, () => Object.FindObjectOfType<T>() != null) ? Object.FindObjectOfType<T>() : null;
     }
 
-    // Frames until `done`, the player tapping away from whatever grips the ship; false on time out.
+    // Frames until `done`, the player tapping away from whatever grips the ship (20 taps a second: time runs at 0.3 while gripped); false on time out.
     static bool Play(float seconds, Func<bool> done)
     {
         for (float t = 0; t < seconds; t += Game.Frame)
         {
             if (done()) return true;
             ShipMain ship = ShipMain.instance;
-            if (Time.frameCount % 6 == 0 && ship.activeWeapon.myName == "escape" && ship.gripEnemy)
+            if (Time.frameCount % 3 == 0 && ship.activeWeapon.myName == "escape" && ship.gripEnemy)
             {
                 Vector3 p = ship.transform.position, away = p + (p - ship.gripEnemy.transform.position).normalized * 3 - p.normalized;
                 Game.Command(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", away.x, away.y));
@@ -51,7 +51,7 @@ public class BossTests1
         Assert.Equal(2, head.phase);
         Assert.Equal(2, Game.Count<HealthDrop>());
         head.health = 0;
-        Assert.True(Play(1, () => head.phase == 3));
+        Assert.True(Play(3, () => head.phase == 3));
         Assert.False(head.leftFang.enabled);
         int banked = GameChanger.instance.money;
         Assert.True(Play(8, () => head.phase == 4));

@@ -17,7 +17,7 @@ public class EnemyTests
         string[] kinds = { "runner", "chaser", "creeper", "hunter", "stalker" };
         for (int i = 0; i < kinds.Length; i++) EnemySpawner.instance.SpawnSpecificEnemy(kinds[i], -7.5f + 3 * i, 1 + i % 2);
         var gripped = new HashSet<string>();
-        for (float t = 0; t < 12 && gripped.Count < kinds.Length; t += Game.Frame)
+        for (float t = 0; t < 30 && gripped.Count < kinds.Length; t += Game.Frame)
         {
             Engine.Step(Game.Frame);
             gripped.UnionWith(Enemies.Where(e => e.grip > 0).Select(e => e.enemyType));

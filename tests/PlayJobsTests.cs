@@ -97,8 +97,9 @@ public class PlayJobsTests
         Assert.True(AudioManager.instance.GetComponents<AudioSource>().Single(s => s.clip.name == "screaming").isPlaying);
         Game.Wait(0.5f);
         Assert.True(HealthBar.instance.transform.localScale.x < 1);
+        Assert.Equal(0.3f, Time.timeScale);   // the escape weapon's slow-down, past the grip's freeze frame
         Vector3 e = Ship.gripEnemy.transform.position;
-        for (int i = 0; i < 5 && Ship.gripped; i++) Tap(-e.x * 10, -e.y * 10);
+        for (int i = 0; i < 10 && Ship.gripped; i++) { Tap(-e.x * 10, -e.y * 10); Game.Wait(0.1f); }
         Assert.True(World.Until(() => !Ship.gripped, 3));
         Assert.Equal("standard", Ship.activeWeapon.myName);
     }

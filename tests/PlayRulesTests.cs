@@ -98,10 +98,16 @@ public class PlayRulesTests
         tm.EndTimeOverride(TimeManager.TimeOverrideAllowance.player);
         Engine.Step(Game.Frame);
         Assert.Equal(0.5f, Time.timeScale);
+        tm.EndTimeOverride(TimeManager.TimeOverrideAllowance.grappled);
         tm.StartFreezeFrame(0.1f);
         Assert.Equal(0, Time.timeScale);
         Game.Wait(0.2f);
         Assert.Equal(1, Time.timeScale);
+        tm.StartFreezeFrame(0.1f);   // a grip's order: its freeze frame, then the escape weapon's slow-down, which outlasts it
+        Assert.True(tm.StartTimeOverride(0.3f, TimeManager.TimeOverrideAllowance.grappled));
+        Game.Wait(0.2f);
+        Assert.Equal(0.3f, Time.timeScale);
+        tm.EndTimeOverride(TimeManager.TimeOverrideAllowance.grappled);
         tm.targetTimeScale = 0.05f;
         Engine.Step(Game.Frame);
         Assert.Equal(0.05f, Time.timeScale);

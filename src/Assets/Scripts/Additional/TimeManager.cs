@@ -13,7 +13,7 @@ public class TimeManager : MonoBehaviour
     public static class TimeOverrideAllowance
     {
         public const int player = 1;
-        public const int grappled = 2;
+        public const int grappled = 6;
     }
 
     void Awake()
