@@ -21,7 +21,6 @@ public static partial class Scenes
     // boss wave, and the scene's bosses or mutators. Other scenes add a case; until then they play Section1's.
     static void SceneContent(string scene, Transform waves)
     {
-        if (BossOnly) Built.WaveManager.maxLength = 0;
         switch (scene)
         {
             case "Endless": Endless(waves); break;
@@ -38,6 +37,7 @@ public static partial class Scenes
                 BossWave<SnakeBoy>(waves, w => { w.snakeBoy = Snake(); w.position = new Vector3(0, 10, 0); w.rotation = Quaternion.identity; });
                 break;
         }
+        if (BossOnly) Built.WaveManager.maxLength = 0;   // after the scene's own run length (Endless sets one)
     }
 
     // name, class, health, souls, minCurse (EnemySpawner lets it in when minCurse < difficulty), collider radius.
@@ -300,6 +300,7 @@ public static partial class Scenes
                 e.myAnim.AddEvent("dead", 0.3f, "Explosion");
                 break;
             case ChargerEnemy ch: ch.stunLength = 0.5f; ch.stunDamage = 2; ch.chargeTime = 2; break;
+            case MaceEnemy: e.trap = true; e.rbe.isKinematic = true; break;   // not counted in a wave (EnemyManager's traps); swung by its chain
             case ShooterEnemy s:
                 s.leftGun = Child("leftGun", -0.4f, 0.5f); s.rightGun = Child("rightGun", 0.4f, 0.5f); s.gunNoise = B.Clip("gun");
                 e.myAnim.AddEvent("shoot", 0.5f, "SpawnBullets");

@@ -10,8 +10,8 @@ public static partial class Scenes
     // (host) --boss: the run is the boss wave alone (WaveManager.maxLength 0, a path the code has).
     public static bool BossOnly;
 
-    // A boss's body: an enemy as BaseEnemy wants it, with eyes whose pupils follow the ship. Bosses' bodies are kinematic: the walls
-    // don't stop them (the boss wave places them where the growing room will be; the snake leaves it and the queen charges in from outside).
+    // A boss's body: an enemy as BaseEnemy wants it, with eyes whose pupils follow the ship. It is kinematic: the code sends the snake
+    // and the queen through the walls (the snake leaves the arena and comes back, CheckOffScreen; the queen charges in from outside).
     static T BossBody<T>(GameObject go, string type, float health, int coins, float radius, string layer) where T : BaseEnemy
     {
         go.tag = "ENEMY";
@@ -133,6 +133,7 @@ public static partial class Scenes
         exploder.SetActive(false);
         go.Add<ActivateGameObject>();
         Animator anim = Anim(go, ("scream", 0.5f, "ScreamSpawn"), ("death", 1, "ExplodeHead"));
+        anim.AddFinalState("death");   // after it, Update's slap and scream triggers start nothing
         foreach (var (state, slap) in new[] { ("leftslap", Slap("leftSlap", -10.5f)), ("rightslap", Slap("rightSlap", 10.5f)) })
         {
             anim.AddEvent(state, 0.5f, "Activate", slap);

@@ -13,7 +13,7 @@ public static partial class Scenes
     static void Section3(Transform waves)
     {
         ChapterContent(3, waves);
-        BossWave<SnakeBoy>(waves, w => { w.snakeBoy = TheEngineBoss(); w.position = new Vector3(0, 9, 0); w.rotation = Quaternion.Euler(0, 0, 180); });
+        BossWave<SnakeBoy>(waves, w => { w.snakeBoy = TheEngineBoss(); w.position = new Vector3(0, 4, 0); w.rotation = Quaternion.Euler(0, 0, 180); });
         // The engine's vital hits turn red in form 2 ("red-hit").
         PoolManager pm = Built.Root.GetComponentInChildren<PoolManager>();
         pm.effectPoolHolder = pm.effectPoolHolder.Append(Pool(pm.transform, "red-hit", 5, c => Particles(c))).ToArray();
@@ -53,7 +53,7 @@ public static partial class Scenes
         red.SetActive(false);
         go.Add<TheEngine>(e =>
         {
-            e.rbe = go.Add<Rigidbody2D>(r => r.isKinematic = true);   // as BossBody's
+            e.rbe = go.Add<Rigidbody2D>();
             e.myRend = Art(go);
             e.myAnim = Anim(go,
                 ("spawn", 0.3f, "StartSpawnSaws"), ("spawn", 1, "SetIdle"),
@@ -204,9 +204,9 @@ public static partial class Scenes
             b.FB_lHand = left; b.FB_rHand = right; b.pupil = pupil.transform;
         });
         left.bossScript = right.bossScript = boss;
-        // Its rise clip wakes it and its hands; its death clip holds its last frame (the trigger starts nothing new).
+        // Its rise clip wakes it and its hands; its death clip holds its last frame (a trigger starts nothing new).
         boss.myAnim.AddEvent("", 2, () => boss.active = left.active = right.active = true);
-        boss.myAnim.AddEvent("death", 600, () => { });
+        boss.myAnim.AddFinalState("death");
         t.position = new Vector3(0, 6, 0);
         go.SetActive(false);
         return boss;

@@ -72,6 +72,8 @@ public class BossTests2
         World.Until(() => ClickButton.OnScreen().Any(b => b.name == "nextChapter"), 25);
         Assert.Equal(4, StatsHolder.instance.chapter);
         Assert.Contains("nextChapter", ClickButton.OnScreen().Select(b => b.name));
+        Game.Wait(1);   // its death has no way out: no slap, no scream of creepers after it
+        Assert.False(World.Until(() => third.GetComponentsInChildren<CollisionActivator>().Length + Game.Count<CreeperEnemy>() > 0, 12));
     }
 
     // J35: marionette and demon take turns through six forms (lowered health, each struck down by the player's shots);

@@ -39,9 +39,13 @@ public class EndlessArcadeTests
         EventController.instance.SkipToNextWave();
         Game.Wait(12);
         Assert.Equal(6, StatsHolder.instance.chapter);
+        Scenes.BossOnly = true;   // --boss: the next run is EndlessEnd alone, which purifies at once
+        var souls = StatsHolder.instance.soulsBanked;
         Assert.Equal("clicked nextChapter", Game.Command("click nextChapter"));
         Game.Wait(1);
         Assert.Equal("Endless", SceneManager.GetActiveScene().name);
+        Assert.True(World.Until(() => ClickButton.OnScreen().Any(b => b.name == "nextChapter"), 20));
+        Assert.Equal(souls + 1000, StatsHolder.instance.soulsBanked);
     }
 
     // J37: no chapter title; a kill fills the juice; the next wave opens with the arcade pause; on death the

@@ -80,6 +80,12 @@ public class EnemyTests
         Assert.Equal("stunned", Weapon);
         Assert.True(Dist(shooter) > 1.5f);
         Assert.Contains(Object.FindObjectsOfType<Projectile>(), p => Vector2.Distance(p.transform.position, ShipMain.instance.transform.position) < 1);
+
+        // The mace is a trap: when it goes (a wave change ends it), the wave's count of enemies stays.
+        int count = EnemyManager.instance.enemyCounter;
+        Object.FindObjectOfType<MaceEnemy>().OnDeath();
+        Assert.True(World.Until(() => !mace.gameObject.activeInHierarchy, 5));
+        Assert.Equal(count, EnemyManager.instance.enemyCounter);
     }
 
     [Fact]

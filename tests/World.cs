@@ -15,6 +15,7 @@ public static class World
     {
         save ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         UnityEngine.Random.InitState(1);
+        Scenes.BossOnly = false;
         Game.Start(save, arcade, beta);
         return save;
     }

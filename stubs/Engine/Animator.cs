@@ -27,6 +27,8 @@ namespace UnityEngine
         internal static readonly List<Pending> pending = new List<Pending>();
 
         readonly List<ClipEvent> events = new List<ClipEvent>();
+        readonly HashSet<string> finalStates = new HashSet<string>();
+        bool held;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, bool> triggers = new Dictionary<string, bool>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -41,6 +43,9 @@ namespace UnityEngine
         // (host) The same with an Action invoked instead (where a clip animates a field).
         public void AddEvent(string state, float time, Action action) =>
             events.Add(new ClipEvent { state = state ?? "", time = time, action = action });
+
+        // (host) A state with no way out (a death): once it is entered, later triggers and bools start nothing.
+        public void AddFinalState(string state) => finalStates.Add(state);
 
         public void SetBool(string name, bool value)
         {
@@ -58,8 +63,9 @@ namespace UnityEngine
 
         void Enter(string state)
         {
-            if (!enabled || !Alive || !go.activeInHierarchy) return;
+            if (!enabled || !Alive || !go.activeInHierarchy || held) return;
             foreach (Pending p in pending) if (p.animator == this && p.state == state) return;
+            held = finalStates.Contains(state);
             foreach (ClipEvent e in events)
                 if (e.state == state) pending.Add(new Pending { animator = this, state = state, due = Time.t + e.time, ev = e });
         }
@@ -71,6 +77,7 @@ namespace UnityEngine
         {
             pending.RemoveAll(p => p.animator == this);
             bools.Clear(); triggers.Clear(); floats.Clear(); ints.Clear();
+            held = false;
         }
 
         internal static void RunEvents()
