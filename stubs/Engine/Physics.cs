@@ -286,12 +286,14 @@ namespace UnityEngine
                 if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
             }
             List<Collider2D> cols = Colliders(AllLayers);
+            var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
             // Static solids (non-trigger, no rigidbody) push a dynamic body back out the shortest way and take the velocity
             // that goes into them; a skin of overlap is left so that a body at rest on a wall stays in contact.
-            var solids = cols.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (Collider2D c in cols)
+            var solids = cols.Where((c, i) => !c.isTrigger && bodies[i] == null).ToList();
+            for (int i = 0; i < cols.Count; i++)
             {
-                Rigidbody2D body = c.attachedRigidbody;
+                Collider2D c = cols[i];
+                Rigidbody2D body = bodies[i];
                 if (c.isTrigger || body == null || body.isKinematic) continue;
                 foreach (Collider2D s in solids)
                 {
@@ -302,7 +304,6 @@ namespace UnityEngine
                 }
             }
             var shapes = cols.Select(c => c.Shape()).ToArray();
-            var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
             var seen = new HashSet<(int, int)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
