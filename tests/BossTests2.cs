@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -108,6 +109,26 @@ public class BossTests2
         Assert.True(GlitchManager.instance.errorScreen.activeSelf);
         Assert.True(Game.Quit);
         Assert.True(ES3.Load("completed", "SaveData.es3", false));
+    }
+
+    // A run check and a spawn check in one frame: the spawn clip's end brings it back to idle with "run" still on,
+    // and its next run check runs it again (a bool that stays true keeps its way into the state open).
+    [Fact]
+    public void MarionetteRunsAgainAfterARunAndASpawnInOneFrame()
+    {
+        EnterBoss("Section4");
+        MarionetScript m = Find<FinalBossManager>().marionetScript;
+        ShipMain.instance.invinsible = true;
+        FieldInfo Field(string name) => typeof(MarionetScript).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        string State() => Field("state").GetValue(m).ToString();
+        World.Until(() => State() == "idle");
+        Field("runStartTimer").SetValue(m, 6f);
+        Field("spawnTimer").SetValue(m, 8f);
+        Game.Wait(1.2f);
+        Assert.Equal("idle", State());
+        Assert.True(m.myAnim.GetBool("run"));
+        Field("runStartTimer").SetValue(m, 6f);   // its next run check
+        Assert.True(World.Until(() => State() == "running", 1));
     }
 
     // FinalBossManager.startForm fast-forwards through NextForm: 6 starts at the white demon, with its music.

@@ -49,9 +49,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools.TryGetValue(name, out bool was);
             bools[name] = value;
-            if (value && !was) Enter(name);
+            if (value) Enter(name);   // as in Unity, a bool that stays true enters its state again once its clip has ended (Enter skips a state still playing)
         }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) { triggers[name] = true; Enter(name); }
