@@ -289,15 +289,15 @@ namespace UnityEngine
             var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
             // Static solids (non-trigger, no rigidbody) push a dynamic body back out the shortest way and take the velocity
             // that goes into them; a skin of overlap is left so that a body at rest on a wall stays in contact.
-            var solids = cols.Where((c, i) => !c.isTrigger && bodies[i] == null).ToList();
+            var solids = cols.Where((c, i) => !c.isTrigger && bodies[i] == null).Select(c => (c, shape: c.Shape())).ToList();
             for (int i = 0; i < cols.Count; i++)
             {
                 Collider2D c = cols[i];
                 Rigidbody2D body = bodies[i];
                 if (c.isTrigger || body == null || body.isKinematic) continue;
-                foreach (Collider2D s in solids)
+                foreach (var (s, shape) in solids)
                 {
-                    if (ignoredLayers.Contains(LayerPair(c.go.layer, s.go.layer)) || !Shape.Depth(c.Shape(), s.Shape(), out Vector2 n, out float depth) || depth <= Skin) continue;
+                    if (ignoredLayers.Contains(LayerPair(c.go.layer, s.go.layer)) || !Shape.Depth(c.Shape(), shape, out Vector2 n, out float depth) || depth <= Skin) continue;
                     body.transform.position += (Vector3)(n * (depth - Skin));
                     float into = Vector2.Dot(body.velocity, n);
                     if (into < 0) body.velocity -= n * into;
