@@ -86,6 +86,12 @@ public class PlayJobsTests
         Game.Wait(1);
         Assert.Equal(1, Time.timeScale);
         Assert.True(FuelCounter.instance.transform.localScale.x > fuel);
+
+        // the shield reaches as far as its upgrade: 4 at level 3
+        Play("Section1", false, ("chapterDisplay", false), ("timesheildLevel", 3));
+        Game.Wait(0.6f);
+        WeaponTests.Dummy(Ship.transform.position + new Vector3(3.5f, 0), Vector3.up);
+        Assert.True(World.Until(() => Time.timeScale == 0.3f, 0.5f));
     }
 
     [Fact]

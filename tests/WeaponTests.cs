@@ -22,7 +22,7 @@ public class WeaponTests
     }
 
     // A sheilder (20 hp, no grip, no stun) hatched at a point, facing `up`, held still (not yet active).
-    static BaseEnemy Dummy(Vector3 at, Vector3 up)
+    internal static BaseEnemy Dummy(Vector3 at, Vector3 up)
     {
         PoolManager.instance.GetEnemyOfType("sheilder", at, Quaternion.identity);
         BaseEnemy e = EnemyManager.instance.enemiesOnScreenScripts.Last();

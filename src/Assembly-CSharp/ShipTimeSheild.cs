@@ -66,7 +66,7 @@ public class ShipTimeSheild : MonoBehaviour
 
     IEnumerator CheckRadius()
     {
-        closeCounter = Physics2D.OverlapCircleNonAlloc(transform.position, 2.5f, enemies, collisionMask);
+        closeCounter = Physics2D.OverlapCircleNonAlloc(transform.position, radius, enemies, collisionMask);
 
         yield return new WaitForSeconds(0.1f);
         StartCoroutine(CheckRadius());
@@ -74,7 +74,7 @@ public class ShipTimeSheild : MonoBehaviour
 
     public void SetStats()
     {
-        efficiency = StatsHolder.instance.GetUpgradeStat("timesheild", 1);
+        radius = StatsHolder.instance.GetUpgradeStat("timesheild", 1);
         efficiency = StatsHolder.instance.GetUpgradeStat("timesheild", 2);
     }
 }
