@@ -48,7 +48,7 @@ public class MenuTests
         Game.Click("newgame");
         Game.Click("yes");
         Assert.False(File.Exists(Path.Combine(save, "SaveData.es3")));
-        Assert.Equal(1, Stats.chapter);
+        Assert.Equal((1, 0), (Stats.chapter, Stats.soulsBanked));
         Assert.True(Stats.started);
         Game.Wait(Scenes.ZoomLength + 0.5f);
         Assert.Equal("Section1", Scene);

@@ -228,7 +228,7 @@ public class StatsHolder : MonoBehaviour
 
         chapterDisplay = ES3.Load("chapterDisplay", tag, true);
 
-        soulsBanked = ES3.Load("soulsBanked", tag, 999999999);
+        soulsBanked = ES3.Load("soulsBanked", tag, 0);
 
         lowestPrice = ES3.Load("lowestPrice", tag, 25);
 
