@@ -176,5 +176,16 @@ public class EndlessArcadeTests
         Assert.True(web.dead);
         Game.Wait(2);
         Assert.False(web.gameObject.activeSelf);
+
+        // a web whose end is broken while it holds the ship lets go of it
+        web = Object.Instantiate(Mutator<WebMutator>().web, Vector3.zero, Quaternion.identity).GetComponent<Web>();
+        Vector3 ship = ShipMain.instance.transform.position;
+        web.StartSetup(new Vector2(ship.x - 8, ship.y), new Vector3(ship.x + 8, ship.y));
+        Game.Wait(1.5f);
+        Assert.Equal(1, ShipMain.instance.extraGrip);
+        web.endConnect.SendMessage("CallOnHit", 4f);
+        Game.Wait(0.5f);
+        Assert.Equal(0, ShipMain.instance.extraGrip);
+        Assert.Equal("standard", ShipMain.instance.activeWeapon.myName);
     }
 }

@@ -55,6 +55,11 @@ public class Web : MonoBehaviour
         if (dead) //if one of the ends are dead 
         {
             col.enabled = false;
+            if (sticky) //let go of the ship 
+            {
+                ShipMain.instance.extraGrip--;
+                sticky = false;
+            }
 
             if (deathEnd)
             {
