@@ -50,9 +50,12 @@ public class BossTests1
         Assert.True(Play(3, () => head.myRend.color == Color.red));
         Assert.Equal(2, head.phase);
         Assert.Equal(2, Game.Count<HealthDrop>());
-        head.health = 0;
+        head.health = head.maxHealth / 10;
         Assert.True(Play(3, () => head.phase == 3));
         Assert.False(head.leftFang.enabled);
+        var attack = typeof(SnakeHead).GetField("attackID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(Play(30, () => attack.GetValue(head) is not ("follow" or "still")));   // skinned, it still attacks
+        head.health = 0;
         int banked = GameChanger.instance.money;
         Assert.True(Play(8, () => head.phase == 4));
         Assert.True(Play(10, () => !head));

@@ -317,7 +317,7 @@ public class SnakeHead : BaseEnemy
         {
             attackRoll = Random.Range(0, 150);
         }
-        else if (phase == 2)
+        else if (phase >= 2)
         {
             attackRoll = Random.Range(-100, 350);
         }
