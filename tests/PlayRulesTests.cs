@@ -59,6 +59,12 @@ public class PlayRulesTests
         Assert.Equal("runner runner tick tick tick", string.Join(" ", Pool(2)));
         Assert.Equal(6, Pool(5).Count);
         Assert.Throws<KeyNotFoundException>(() => EnemySpawner.instance.CreatePool(new[] { "dragon" }, new[] { 1 }, 9));
+
+        // a MultiPurposeWave routine of the constant type spawns one enemy of its pool, every time
+        MultiPurposeWave wave = new GameObject().AddComponent<MultiPurposeWave>();
+        wave.StartCoroutine(wave.EnemySpawn(6, 0, 0.1f, 0, new[] { MultiPurposeWave.Direction.left }, MultiPurposeWave.WaveType.constant, 0, 0, Pool(5), 1));
+        Assert.True(World.Until(() => Object.FindObjectsOfType<spawnSignal>().Length == 6, 3));
+        Assert.Single(Object.FindObjectsOfType<spawnSignal>().Select(s => s.enemyType).Distinct());
     }
 
     [Fact]

@@ -68,6 +68,7 @@ public class MultiPurposeWave : BaseWave
         if (type == WaveType.constant)
         {
             enemyType = enemies[Random.Range(0, enemies.Count)];
+            enemies = new List<string> { enemyType }; //every spawn of this routine is that one enemy
         }
 
         for (int j = 0; j < i_base + Mathf.RoundToInt(myDifficulty * i_mod); j++)
