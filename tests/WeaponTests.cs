@@ -83,6 +83,14 @@ public class WeaponTests
         Game.Wait(0.6f);
         Assert.Equal(20, sheilder.health);
         Assert.Equal(0, Live("bullets"));
+
+        // five hits within half a second of each other break the shield, and the next shot gets through
+        Collider2D shield = sheilder.GetComponentInChildren<circSheild>().GetComponent<Collider2D>();
+        void Shot() => PoolManager.instance.pools["bullets"].GetObject(new Vector3(3, 0), Quaternion.Euler(0, 0, -90));
+        for (int i = 0; i < 5; i++) { Shot(); Game.Wait(0.15f); }
+        Assert.False(shield.enabled);
+        Shot();
+        Until(() => sheilder.health < 20);
     }
 
     // J12: hold spins up, then fires at its rate with spread while the camera zooms; a release without firing dashes.

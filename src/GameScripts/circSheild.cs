@@ -24,7 +24,7 @@ using UnityEngine;
 			GetComponent<SpriteRenderer>().color = new Color(0.6f,0f,1f,opacity);
 		}
 		private void OnTriggerEnter2D(Collider2D Other) {
-			if(Other.gameObject.CompareTag("BULLET") && health > 1f){
+			if(Other.gameObject.CompareTag("BULLET") && health > 0f){
 				healthCounter = Time.time + 0.5f;
 				health -= 1f;
 			}
