@@ -438,7 +438,7 @@ public static partial class Scenes
         {
             a.sniperSight = B.Prefab("sniperSight");
             a.flameThrower = B.Prefab("flameThrower");
-            a.flameThrower.Add<FlameThrower>(f => { f.flame = a.flameThrower.Add<ParticleSystem>(); f.smoke = a.flameThrower.Add<ParticleSystem>(); f.collisions = a.flameThrower.Add<ParticleSystem>(); });
+            a.flameThrower.Add<FlameThrower>(f => { f.flame = a.flameThrower.Add<ParticleSystem>(); f.smoke = B.Obj("smoke", a.flameThrower.transform).Add<ParticleSystem>(); f.collisions = B.Obj("collisions", a.flameThrower.transform).Add<ParticleSystem>(); });   // one particle system an object, as in Unity
             a.grenadeLauncher = B.Prefab("grenadeShell");
             Art(a.grenadeLauncher);
             a.grenadeLauncher.SetActive(false);
