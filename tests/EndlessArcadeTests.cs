@@ -110,7 +110,7 @@ public class EndlessArcadeTests
     }
 
     // The random wave's pool: an enemy is in when its minDif is under the difficulty, baseChance +
-    // difficultyFactor x difficulty (rounded) + 1 times.
+    // difficultyFactor x difficulty (rounded) times.
     [Fact]
     public void RandomWavePoolGrowsWithTheCurse()
     {
@@ -123,12 +123,12 @@ public class EndlessArcadeTests
             wave.myDifficulty = difficulty;
             return ((System.Collections.Generic.List<RandomWave.Enemy>)pool.Invoke(wave, null)).Count(e => e.name == name);
         }
-        Assert.Equal(5, Count(0, "runner"));
+        Assert.Equal(4, Count(0, "runner"));
         Assert.Equal(0, Count(0, "chaser"));
-        Assert.Equal(3, Count(1, "chaser"));
+        Assert.Equal(2, Count(1, "chaser"));
         Assert.Equal(0, Count(6, "impaler"));
-        Assert.Equal(2, Count(7, "impaler"));
-        Assert.Equal(5, Count(10, "runner"));
+        Assert.Equal(1, Count(7, "impaler"));
+        Assert.Equal(4, Count(10, "runner"));
     }
 
     // Mutators by curse: each is in the pool between its caps, chance times; a roll under the

@@ -23,9 +23,10 @@ using UnityEngine;
 		IEnumerator DealDamage(){
 
 			damageBuildUp = Mathf.Clamp(damageBuildUp, 0, damageLimit);
+			bool alive = health > 0;
 			health -= damageBuildUp;
 			damageBuildUp = 0;		
-			if(health <= 0){
+			if(alive && health <= 0){
 				SendMessage("Death");
 			}
 			yield return new WaitForSeconds(0.5f);

@@ -7,7 +7,7 @@ public class ShipMinigun : BaseWeapon
 
     float revUp;
 
-    bool shooting = true;
+    bool shooting;
 
     public override void GoodClick(Vector3 cursor)
     {

@@ -15,7 +15,7 @@ public class ShipShotgun : BaseWeapon
             SetVelocity(30);
             ShipMain.instance.muzzleFlash_Anim.SetTrigger("shot");
             AudioManager.instance.Play("ShotGun");
-            float spread = (myStats.spread / 2f) * -5;
+            float spread = ((myStats.spread - 1) / 2f) * -5;
             for (int i = 0; i < myStats.spread; i++)
             {
                 Shoot(spread);

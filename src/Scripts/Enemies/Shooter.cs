@@ -103,6 +103,7 @@ public class ShooterEnemy : BaseEnemy
     public override void WallHit()
     {
         myState = enemyState.moving;
+        shootTimer = 0;
         SetDestination();
     }
 
@@ -112,6 +113,7 @@ public class ShooterEnemy : BaseEnemy
         if (hitEnemy.enemyType == "shooter")
         {
             myState = enemyState.moving;
+            shootTimer = 0;
             SetDestination();
             EnemyManager.instance.HitEnemy(hit, 2, 20, 0, gameObject.transform.position);
         }

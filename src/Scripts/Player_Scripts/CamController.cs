@@ -151,6 +151,7 @@ public class CamController : MonoBehaviour
         if (target == null)
         {
             target = ship;
+            tempTarg = ship;
         }
         xTarg = Mathf.Clamp(tempTarg.transform.position.x, shipLeftBound, shipRightBound);
         yTarg = Mathf.Clamp(tempTarg.transform.position.y, shipBotBound, shipTopBound);

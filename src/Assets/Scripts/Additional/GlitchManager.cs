@@ -22,11 +22,14 @@ public class GlitchManager : MonoBehaviour
     }
 
 
+    int glitches; //glitches still running, the game break's among them 
+
     IEnumerator Glitch(float time)
     {
+        glitches++;
         glitch.enabled = true;
         yield return new WaitForSecondsRealtime(time);
-        glitch.enabled = false;   
+        if (--glitches == 0) glitch.enabled = false;   
     }
 
     public void StartGameBreak()
@@ -39,6 +42,7 @@ public class GlitchManager : MonoBehaviour
         glitch.GlitchInterval = 1;
         glitch.GlitchRate = 1;
 
+        glitches++;
         glitch.enabled = true;
 
         for(int i = 0; i < 50; i++)

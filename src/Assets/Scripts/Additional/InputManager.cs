@@ -61,7 +61,7 @@ public class InputManager : MonoBehaviour
                     }
                 }
 
-                else if (touch.phase == TouchPhase.Ended)
+                else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     if(hold)
                     {

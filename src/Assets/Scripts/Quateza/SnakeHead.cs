@@ -258,7 +258,7 @@ public class SnakeHead : BaseEnemy
     }
     public void LilSpit()
     {
-        PlayAudioClip(excitePlayer, yakSounds[Random.Range(1, yakSounds.Length)], 0.8f, Random.Range(1f, 1.5f));
+        PlayAudioClip(excitePlayer, yakSounds[Random.Range(0, yakSounds.Length)], 0.8f, Random.Range(1f, 1.5f));
         spitCounter++;
         PoolManager.instance.pools["spit"].GetObject(transform.position, transform.rotation);
         miscCounter = 0;
@@ -378,7 +378,7 @@ public class SnakeHead : BaseEnemy
         SpawnHealth();
         SpawnHealth();
         float waittime = 0.2f;
-        for (int i = 0; i < number_of_segments; i++)
+        for (int i = 0; i <= number_of_segments; i++)
         {
             GameChanger.instance.camShaker.StartShake(waittime, 0.2f);
             yield return new WaitForSeconds(waittime);

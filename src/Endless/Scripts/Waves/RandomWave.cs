@@ -118,7 +118,7 @@ public class RandomWave : BaseWave
 
             if (i.minDif < myDifficulty)
             {
-                for (int j = 0; j <= CalChance; j++)
+                for (int j = 0; j < CalChance; j++)
                 {
                     tempList.Add(i);
                 }

@@ -54,9 +54,9 @@ public class CreeperEnemy : GripEnemy
             {
                 charging = false;
                 SetEyes("excited", false);
-                myAnim.SetBool("charging", false);
 
             }
+            myAnim.SetBool("charging", false);
             SetVelocity(2.5f);
         }
 
