@@ -34,7 +34,7 @@ public static partial class Scenes
         ("damage", new float[,] { { 1, 0 }, { 1.25f, 0 }, { 1.5f, 0 }, { 2, 0 } }),                  // damage multiplier
         ("health", new float[,] { { 10, 300 }, { 14, 380 }, { 18, 460 }, { 24, 540 } }),             // max health, bar width
         ("fuel", new float[,] { { 2, 300 }, { 3, 380 }, { 4, 460 }, { 5, 540 } }),                   // seconds of fuel, bar width
-        ("timesheild", new float[,] { { 2.5f, 1 }, { 3, 0.8f }, { 3.5f, 0.65f }, { 4, 0.5f } }),   // reach, fuel burnt a second
+        ("timesheild", new float[,] { { 2.5f, 1 }, { 3, 0.8f }, { 3.5f, 0.65f }, { 4, 0.5f } }),     // reach, fuel burnt a second
         ("escape", new float[,] { { 6, 0 }, { 8, 0 }, { 10, 0 }, { 12, 0 } }),                       // push per tap while gripped
         ("magnet", new float[,] { { 1, 0 }, { 1.5f, 0 }, { 2, 0 }, { 2.5f, 0 } }),                   // pick-up radius
         ("luck", new float[,] { { 80, 0 }, { 70, 0 }, { 60, 0 }, { 50, 0 } }),                       // a coin grows past a roll over this
