@@ -1,5 +1,5 @@
-// Endless (J36): RandomWave rooms with spawn pools by curse, the mutators by curse (a middle mace, four
-// corner maces, webs), and EndlessEnd, which purifies at the end of the run. Arcade (J37): what status shows.
+// Endless: RandomWave rooms with spawn pools by curse, the mutators by curse (a middle mace, four
+// corner maces, webs), and EndlessEnd, which purifies at the end of the run. Arcade: what status shows.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The arena's further parts (jobs J25-J31): the death screen's grave, restart and shop buttons, the shop
+// The arena's further parts: the death screen's grave, restart and shop buttons, the shop
 // with its camera, the pause menu's restart, power-ups and drifting scenery; and what `status` shows of them.
 using System.Globalization;
 using System.Linq;

@@ -28,14 +28,14 @@ public static class Play
     public static bool On(string button) => ClickButton.OnScreen().Any(b => b.name == button);
 }
 
-// Health and death, clearing a chapter, pause, music, camera, shop and power-ups (J25-J31).
+// Health and death, clearing a chapter, pause, music, camera, shop and power-ups.
 public class ArenaTests
 {
     static float Health => HealthBar.instance.transform.localScale.x;
     static MusicManager Music => MusicManager.instance;
 
     [Fact]
-    public void J25_HitsLowerTheBarThenDeathScreenGraveAndRetry()
+    public void HitsLowerTheBarThenDeathScreenGraveAndRetry()
     {
         Play.Enter();
         ShipMain ship = ShipMain.instance;
@@ -80,7 +80,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J26_PurifiedChapterBanksSoulsAndItsButtonLoadsTheNext()
+    public void PurifiedChapterBanksSoulsAndItsButtonLoadsTheNext()
     {
         Play.Enter();
         int souls = StatsHolder.instance.soulsBanked;
@@ -100,7 +100,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J27_PauseButtonOrEscapeStopsTimeResumeRestoresIt()
+    public void PauseButtonOrEscapeStopsTimeResumeRestoresIt()
     {
         Play.Enter(title: false);
         Game.Wait(2);
@@ -118,7 +118,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J28_MusicTurnsIntenseWhileGrippedAndCalmAfter_SoundsByName()
+    public void MusicTurnsIntenseWhileGrippedAndCalmAfter_SoundsByName()
     {
         Play.Quiet();
         Game.Wait(2);
@@ -138,7 +138,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J29_CameraFollowsTheShipWithinTheWallsParallaxShakeAndGlitch()
+    public void CameraFollowsTheShipWithinTheWallsParallaxShakeAndGlitch()
     {
         Play.Enter();
         Transform cam = CamController.instance.transform, ship = ShipMain.instance.transform;
@@ -168,7 +168,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J30_ShopFromTheDeathScreenSwitchesCameraAndFadesTheMusic()
+    public void ShopFromTheDeathScreenSwitchesCameraAndFadesTheMusic()
     {
         Play.Enter();
         Assert.False(Play.On("shop"));
@@ -183,7 +183,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void J31_PowerUpsComeAndGoAfter6sOrOnTouch_SceneryDrifts()
+    public void PowerUpsComeAndGoAfter6sOrOnTouch_SceneryDrifts()
     {
         Play.Quiet();
         Transform clouds = GameObject.Find("clouds").transform;

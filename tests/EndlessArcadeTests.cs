@@ -17,7 +17,7 @@ public class EndlessArcadeTests
     static T Mutator<T>() where T : BaseMutator => MutatorManager.instance.mutators.OfType<T>().Single();
 
 
-    // J36: chapter 5 continues into Endless; each random wave sets a room and camera; at a high curse a
+    // Chapter 5 continues into Endless; each random wave sets a room and camera; at a high curse a
     // mutator starts with it; the run's last wave, EndlessEnd, purifies and leads to the next endless run.
     [Fact]
     public void ChapterFiveContinuesIntoEndlessRoomsWithMutatorsUntilTheEndPurifies()
@@ -48,7 +48,7 @@ public class EndlessArcadeTests
         Assert.Equal(souls + 1000, StatsHolder.instance.soulsBanked);
     }
 
-    // J37: no chapter title; a kill fills the juice; the next wave opens with the arcade pause; on death the
+    // Arcade: no chapter title; a kill fills the juice; the next wave opens with the arcade pause; on death the
     // arcade save is deleted and reloaded and the arcade screen's button starts again.
     [Fact]
     public void ArcadeSkipsTheTitlePausesBetweenWavesAndDeathResetsTheArcadeSave()

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The enemies (J22-J24), hatched from growths on the walls of Section1 while its title shows (no wave yet).
+// The enemies, hatched from growths on the walls of Section1 while its title shows (no wave yet).
 public class EnemyTests
 {
     static List<BaseEnemy> Enemies => EnemyManager.instance.enemiesOnScreenScripts;
@@ -11,7 +11,7 @@ public class EnemyTests
     static float Dist(BaseEnemy e) => Vector2.Distance(e.transform.position, ShipMain.instance.transform.position);
 
     [Fact]
-    public void J22_GripEnemiesCloseInAndGripTheShipThenFleeWhenItDies()
+    public void GripEnemiesCloseInAndGripTheShipThenFleeWhenItDies()
     {
         Play.Enter();
         string[] kinds = { "runner", "chaser", "creeper", "hunter", "stalker" };
@@ -52,7 +52,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J23_MaceSwingsOnItsChainAndStunningEnemiesStunTheShip()
+    public void MaceSwingsOnItsChainAndStunningEnemiesStunTheShip()
     {
         Play.Quiet();
         EnemySpawner.instance.SpawnMace(new Vector3(-7, -4, 0), 0, 4, 90, true);
@@ -89,7 +89,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J24_TickRunsAtTheShipAndExplodesDroppingItsSouls()
+    public void TickRunsAtTheShipAndExplodesDroppingItsSouls()
     {
         Play.Enter();
         EnemySpawner.instance.SpawnSpecificEnemy("tick", 8, 2);

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The menu jobs J1..J8, driven as the player would through the MainMenu scene.
+// The menu, driven as the player would through the MainMenu scene.
 public class MenuTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
@@ -14,7 +14,7 @@ public class MenuTests
     static string[] Buttons => ClickButton.OnScreen().Select(b => b.name).ToArray();
 
     [Fact]
-    public void J1_IntroIsSkippedByHoldingThenTheScreenZooms()
+    public void IntroIsSkippedByHoldingThenTheScreenZooms()
     {
         World.Fresh();
         OpeningScene opening = Find<OpeningScene>();
@@ -32,7 +32,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_NewGameOnAStartedSaveWarnsNoClosesYesDeletes()
+    public void NewGameOnAStartedSaveWarnsNoClosesYesDeletes()
     {
         string save = World.Fresh();
         Stats.started = true;
@@ -55,7 +55,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_ContinueLoadsTheSavedChapterOrEndless()
+    public void ContinueLoadsTheSavedChapterOrEndless()
     {
         World.Fresh();
         Stats.chapter = 3;
@@ -71,7 +71,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_ClassicScreenReturnsByButtonOrEscapeAndEscapeOnTheCabinetQuits()
+    public void ClassicScreenReturnsByButtonOrEscapeAndEscapeOnTheCabinetQuits()
     {
         World.Fresh();
         Game.Click("classic");
@@ -88,7 +88,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_BetaBuildSelectsChaptersAndHonoursTheSceneOverride()
+    public void BetaBuildSelectsChaptersAndHonoursTheSceneOverride()
     {
         World.Fresh(beta: true);
         Assert.Equal(100000, Stats.soulsBanked);
@@ -106,7 +106,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_SettingsApplyToMixerEffectsAndHudAndAreKept()
+    public void SettingsApplyToMixerEffectsAndHudAndAreKept()
     {
         string save = World.Fresh();
         Game.Click("settings");
@@ -139,7 +139,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_ProgressIsSavedWhenTheAppLeavesTheScreenAndLoadedAtStart()
+    public void ProgressIsSavedWhenTheAppLeavesTheScreenAndLoadedAtStart()
     {
         string save = World.Fresh();
         Stats.chapter = 2; Stats.soulsBanked = 1234; Stats.curse = 3; Stats.started = true; Stats.completed = true; Stats.highScore = 777;
@@ -155,7 +155,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_ExitQuitsAndSavesWebsitePrintsItsAddress()
+    public void ExitQuitsAndSavesWebsitePrintsItsAddress()
     {
         string save = World.Fresh();
         var output = new StringWriter();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J10, J17-J21 as a player drives them in the arena.
+// The arena's play as a player drives it.
 public class PlayJobsTests
 {
     // A fresh world whose save holds these keys, in this scene; `wave` waits for the first wave.
@@ -20,7 +20,7 @@ public class PlayJobsTests
     static void Tap(float x, float y) => World.Tap(new Vector3(x, y));
 
     [Fact]
-    public void J10_EveryClassicWaveIsInAChapterAndTheRunGoesWaveByWave()
+    public void EveryClassicWaveIsInAChapterAndTheRunGoesWaveByWave()
     {
         var types = new[] { "Section4", "Section3", "Section2", "Section1" }.SelectMany(s =>
         {
@@ -44,7 +44,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J17_IconsCycleButtonsAndTheSlowedChoiceEndedByATouch()
+    public void IconsCycleButtonsAndTheSlowedChoiceEndedByATouch()
     {
         Play("Section1", true, ("shotgunEquipped", true), ("shotgunSlot", 1), ("minigunEquipped", true), ("minigunSlot", 2));
         HUD_Manager hud = HUD_Manager.instance;
@@ -72,7 +72,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J18_TimeSlowsNearAnEnemyWhileFuelBurnsAndBarsScaleByUpgrades()
+    public void TimeSlowsNearAnEnemyWhileFuelBurnsAndBarsScaleByUpgrades()
     {
         Play("Section1", true, ("fuelLevel", 1), ("healthLevel", 2));
         Assert.Equal(380, FuelCounter.instance.bs.black.sizeDelta.x);
@@ -95,7 +95,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J19_AGripHoldsTheShipUntilTapsPushItAway()
+    public void AGripHoldsTheShipUntilTapsPushItAway()
     {
         Play("Section1");
         Assert.True(World.Until(() => Ship.gripped));
@@ -111,7 +111,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J20_AWallStunsTheShipThenControlReturns()
+    public void AWallStunsTheShipThenControlReturns()
     {
         Play("Section1");
         BaseWeapon standard = Ship.activeWeapon;
@@ -138,7 +138,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J21_DropsRefillBankAndVanish()
+    public void DropsRefillBankAndVanish()
     {
         Play("Section1", false, ("magnetLevel", 3), ("ammoPotencyLevel", 2), ("healthPotencyLevel", 1));
         GameObject Drop(string pool, float x, float y)

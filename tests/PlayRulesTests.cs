@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static PlayJobsTests;
 
-// The rules under J10, J17-J21; each in a fresh Section1 before its first wave.
+// The rules the arena's play rests on; each in a fresh Section1 before its first wave.
 public class PlayRulesTests
 {
     static GameObject Get(GenericPool pool, float x = 5, float y = 3) => pool.GetObject(new Vector3(x, y, 0), Quaternion.identity);

@@ -6,7 +6,7 @@ using Xunit;
 
 public class PlayTests
 {
-    // J9: the chapter title shows once per chapter; the fade; then the first wave's growths hatch enemies.
+    // The chapter title shows once per chapter; the fade; then the first wave's growths hatch enemies.
     [Fact]
     public void ChapterStartShowsTitleOnceThenFirstWaveHatches()
     {

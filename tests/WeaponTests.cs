@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J11-J16: each weapon, equipped through the save as the primary (slot 0), used in Section1 as its first wave starts.
+// Each weapon, equipped through the save as the primary (slot 0), used in Section1 as its first wave starts.
 public class WeaponTests
 {
     static ShipMain Ship => ShipMain.instance;
@@ -37,7 +37,7 @@ public class WeaponTests
     static bool Playing(string sound) => AudioManager.instance.sounds.Single(s => s.clip.name == sound).source.isPlaying;
     static int Live(string name) => Engine.Objects.Count(o => o.activeInHierarchy && o.name.StartsWith(name + "(Clone)"));
 
-    // J11: a tap shoots toward the touch and pushes the ship there; click effect; ammo on the HUD; the bullet
+    // Standard: a tap shoots toward the touch and pushes the ship there; click effect; ammo on the HUD; the bullet
     // hurts, freezes time, pushes back and pierces into a second enemy at half damage.
     [Fact]
     public void StandardTapShootsPiercesAndCountsAmmo()
@@ -58,7 +58,7 @@ public class WeaponTests
         Until(() => Time.timeScale > 0);
     }
 
-    // J11's mistake: a tap with no ammo left dry-fires: no shot, no click, a small push.
+    // Standard, its mistake: a tap with no ammo left dry-fires: no shot, no click, a small push.
     [Fact]
     public void TapWithNoAmmoDryFires()
     {
@@ -71,7 +71,7 @@ public class WeaponTests
         Assert.InRange(Speed, 5, 7.1f);
     }
 
-    // J11: a sheilder's shield (SHEILD) stops a bullet from the front: blockShot, no damage.
+    // Standard: a sheilder's shield (SHEILD) stops a bullet from the front: blockShot, no damage.
     [Fact]
     public void ShieldBlocksAShotFromTheFront()
     {
@@ -93,7 +93,7 @@ public class WeaponTests
         Until(() => sheilder.health < 20);
     }
 
-    // J12: hold spins up, then fires at its rate with spread while the camera zooms; a release without firing dashes.
+    // Minigun: hold spins up, then fires at its rate with spread while the camera zooms; a release without firing dashes.
     [Fact]
     public void MinigunSpinsUpFiresAndDashes()
     {
@@ -115,7 +115,7 @@ public class WeaponTests
         Assert.Equal(CamController.instance.defaultCamSize, CamController.instance.targetCamSize);
     }
 
-    // J13: hold: the ship is pushed, flame colliders hurt an enemy it passes, ammo burns; release stops it.
+    // Flamethrower: hold: the ship is pushed, flame colliders hurt an enemy it passes, ammo burns; release stops it.
     [Fact]
     public void FlamethrowerBurnsAmmoAndHurts()
     {
@@ -131,7 +131,7 @@ public class WeaponTests
         Assert.False(((ShipFlameThrower)gun).thrower.flame.isPlaying);
     }
 
-    // J14: a short hold fires nothing; over 0.5 s the shell shows and the release fires a grenade; it explodes on
+    // Grenade launcher: a short hold fires nothing; over 0.5 s the shell shows and the release fires a grenade; it explodes on
     // an enemy, hurting it and stunning the ship close by.
     [Fact]
     public void GrenadeFiresAfterHalfASecondAndExplodes()
@@ -152,7 +152,7 @@ public class WeaponTests
         Until(() => Ship.activeWeapon.myName == "stunned");
     }
 
-    // J15: hold: blade out, time slows, fuel burns; a swing onto an enemy hits harder than the blade's damage; tap dashes.
+    // Claymore: hold: blade out, time slows, fuel burns; a swing onto an enemy hits harder than the blade's damage; tap dashes.
     [Fact]
     public void ClaymoreSlowsTimeBurnsFuelAndSwings()
     {
@@ -174,7 +174,7 @@ public class WeaponTests
         Assert.True(Ship.myRB.velocity.x < -8);
     }
 
-    // J16: a tap dashes with the shell out; held over 0.5 s it is cocked and the release explodes and launches the ship.
+    // Kamikaze: a tap dashes with the shell out; held over 0.5 s it is cocked and the release explodes and launches the ship.
     [Fact]
     public void KamikazeCocksThenExplodesAndLaunches()
     {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class BossTests1
+public class SnakeAndSpiderQueenTests
 {
     // The chapter with its run cut to the boss wave (WaveManager.maxLength 0); waits for the boss.
     static T Boss<T>(string scene) where T : Component
@@ -34,7 +34,7 @@ public class BossTests1
         return done();
     }
 
-    // J32: the snake comes with its tail; at low health it turns red (health drops), is skinned, dies along
+    // The snake comes with its tail; at low health it turns red (health drops), is skinned, dies along
     // its tail dropping souls, and the chapter is purified.
     [Fact]
     public void SnakeTurnsRedIsSkinnedAndDiesIntoPurification()
@@ -65,7 +65,7 @@ public class BossTests1
         Assert.True(Play(15, () => ClickButton.OnScreen().Any(b => b.name == "nextChapter")));
     }
 
-    // J33: the queen molts red at half health; at 0, once she has charged off screen, the third form comes;
+    // The queen molts red at half health; at 0, once she has charged off screen, the third form comes;
     // its health manager's Death explodes the head into souls and purifies the chapter.
     [Fact]
     public void SpiderQueenMoltsThenThirdFormDiesIntoPurification()

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J34 the engine and its third form (Section3); J35 the final boss (Section4).
-public class BossTests2
+// The engine and its third form (Section3); the final boss (Section4).
+public class EngineAndFinalBossTests
 {
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
@@ -43,7 +43,7 @@ public class BossTests2
     }
 
     [Fact]
-    public void J34_EngineMorphsRedThenDiesIntoItsThirdFormWhoseDeathPurifies()
+    public void EngineMorphsRedThenDiesIntoItsThirdFormWhoseDeathPurifies()
     {
         EnterBoss("Section3");
         Game.Wait(3);
@@ -77,10 +77,10 @@ public class BossTests2
         Assert.False(World.Until(() => third.GetComponentsInChildren<CollisionActivator>().Length + Game.Count<CreeperEnemy>() > 0, 12));
     }
 
-    // J35: marionette and demon take turns through six forms (lowered health, each struck down by the player's shots);
+    // Marionette and demon take turns through six forms (lowered health, each struck down by the player's shots);
     // the demon's first two deaths go through the screen fade, its last plays EndGame: credits, chapter 5, completed.
     [Fact]
-    public void J35_FinalBossRunsSixFormsToTheCredits()
+    public void FinalBossRunsSixFormsToTheCredits()
     {
         EnterBoss("Section4");
         FinalBossManager fb = Find<FinalBossManager>();

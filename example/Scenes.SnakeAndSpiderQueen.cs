@@ -36,7 +36,7 @@ public static partial class Scenes
     static void Loop(GameObject go, string state, float period, string function) =>
         go.Add<ClipLoop>(l => { l.state = state; l.period = period; l.function = function; });
 
-    // ---- J32 the snake: a head that leads 13 shrinking segments ----
+    // ---- the snake: a head that leads 13 shrinking segments ----
 
     static GameObject Snake()
     {
@@ -70,7 +70,7 @@ public static partial class Scenes
         return go;
     }
 
-    // ---- J33 the spider queen: charges while seen, shakes out creepers, spits ticks, molts red, then the third form ----
+    // ---- the spider queen: charges while seen, shakes out creepers, spits ticks, molts red, then the third form ----
 
     static GameObject Queen()
     {
