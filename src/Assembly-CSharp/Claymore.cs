@@ -10,7 +10,7 @@ public class Claymore : BaseWeapon
     public ParticleSystem ps;
 
     private bool isOut;
-    private float efficiency;
+    private float fuelPerSecond;
 
     private void Start()
     {
@@ -21,14 +21,14 @@ public class Claymore : BaseWeapon
         bladeScript.myStats = myStats;
         bladeScript.SetStats();
         ps.Stop();
-        efficiency = myStats.miscThree;
+        fuelPerSecond = myStats.miscThree;
     }
     public override void OnIdle()
     {
         if (isOut)
         {
-            bool noFuel = FuelCounter.instance.UseFuel(efficiency);
-            if (!noFuel) FoldIn();
+            bool hasFuel = FuelCounter.instance.UseFuel(fuelPerSecond);
+            if (!hasFuel) FoldIn();
             transform.Translate(new Vector3(0f, 10f * Time.deltaTime, 0f));
         }
         else transform.Translate(new Vector3(0f, 6f * Time.deltaTime, 0f));
@@ -43,7 +43,7 @@ public class Claymore : BaseWeapon
     {
         rotateToMouse(cursor);
         holdTimer += 1f * Time.deltaTime;
-        if (holdTimer > 0.2f && FuelCounter.instance.UseFuel(efficiency))
+        if (holdTimer > 0.2f && FuelCounter.instance.UseFuel(fuelPerSecond))
         {
             FuelCounter.instance.recharge = false;
             TimeManager.instance.StartTimeOverride(0.3f, TimeManager.TimeOverrideAllowance.player);

@@ -5,7 +5,7 @@ using UnityEngine;
 public class ShipTimeSheild : MonoBehaviour
 {
     public bool active;
-    private float efficiency;
+    private float fuelPerSecond;
     private float radius;
     public GameObject vignette;
     private int closeCounter;
@@ -24,8 +24,8 @@ public class ShipTimeSheild : MonoBehaviour
     {
         if (closeCounter > 0 && !ShipMain.instance.overrideTimeSheild)
         {
-            bool noFuel = FuelCounter.instance.UseFuel(efficiency);
-            if (noFuel) Activate();
+            bool hasFuel = FuelCounter.instance.UseFuel(fuelPerSecond);
+            if (hasFuel) Activate();
             else Deactivate();
         }
         else Deactivate();
@@ -75,6 +75,6 @@ public class ShipTimeSheild : MonoBehaviour
     public void SetStats()
     {
         radius = StatsHolder.instance.GetUpgradeStat("timesheild", 1);
-        efficiency = StatsHolder.instance.GetUpgradeStat("timesheild", 2);
+        fuelPerSecond = StatsHolder.instance.GetUpgradeStat("timesheild", 2);
     }
 }

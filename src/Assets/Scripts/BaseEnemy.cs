@@ -405,12 +405,12 @@ public class BaseEnemy : MonoBehaviour
         }
     }
 
-    public void SetInvisible(float time)
+    public void SetInvincible(float time)
     {
-        StartCoroutine(InvisibilityRoutine(time));
+        StartCoroutine(InvincibilityRoutine(time));
     }
 
-    IEnumerator InvisibilityRoutine(float time)
+    IEnumerator InvincibilityRoutine(float time)
     {
         invinsible = true;
         yield return new WaitForSecondsRealtime(time);

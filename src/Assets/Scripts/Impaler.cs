@@ -83,7 +83,7 @@ public class Impaler : StunEnemy
     {
         GameObject charger = PoolManager.instance.enemyPools["charger"].GetObject(chargerSpawn.position, chargerSpawn.rotation);
         ChargerEnemy chargeScript = charger.GetComponent<ChargerEnemy>();
-        chargeScript.SetInvisible(0.5f);
+        chargeScript.SetInvincible(0.5f);
         chargeScript.chargeCounter = 2f;
         myState = state.idle;
         spawnCounter = 0;

@@ -16,13 +16,13 @@ public class SackScript : MonoBehaviour
         {
             GameObject chaser = PoolManager.instance.enemyPools["chaser"].GetObject(rightSack.transform.position, rightSack.transform.rotation);
             BaseEnemy enemy = chaser.GetComponent<BaseEnemy>();
-            enemy.SetInvisible(0.2f);
+            enemy.SetInvincible(0.2f);
             enemy.innactiveTime = 1;
             enemy.SetVelocity(Random.Range(10,60));
 
             GameObject chaser2 = PoolManager.instance.enemyPools["chaser"].GetObject(leftSack.transform.position, leftSack.transform.rotation);
             BaseEnemy enemy2 = chaser2.GetComponent<BaseEnemy>();
-            enemy2.SetInvisible(0.2f);
+            enemy2.SetInvincible(0.2f);
             enemy2.innactiveTime = 1;
             enemy2.SetVelocity(Random.Range(10, 60));
         }

@@ -45,10 +45,10 @@ public class EnemySpawner : MonoBehaviour
     public void SpawnMace(Vector3 position, float rotation, int length, float speed, bool clockwise)
     {
 
-        GameObject spawnedWall = PoolManager.instance.enemyPools["mace"].GetObject(position, Quaternion.Euler(new Vector3(0, 0, rotation)));
-        MaceSetup spawnedWallList = spawnedWall.GetComponent(typeof(MaceSetup)) as MaceSetup;
+        GameObject spawnedMace = PoolManager.instance.enemyPools["mace"].GetObject(position, Quaternion.Euler(new Vector3(0, 0, rotation)));
+        MaceSetup maceSetup = spawnedMace.GetComponent(typeof(MaceSetup)) as MaceSetup;
         //stetups
-        spawnedWallList.SetUp(length, speed, clockwise);
+        maceSetup.SetUp(length, speed, clockwise);
 
     }
 
@@ -56,31 +56,31 @@ public class EnemySpawner : MonoBehaviour
     {
         //thiis method takes a string enemy name parameter, fetches from enemypool, and spawns this enemy at specified location 
 
-        GameObject spawnedEnemy = null;
+        GameObject growth = null;
 
         if (spawnSide == 1)
         {
-            spawnedEnemy = PoolManager.instance.pools["growths"].GetObject(new Vector3(spawnPosition, GameChanger.instance.topWall.position.y - 0.5f, 0), Quaternion.Euler(new Vector3(0, 0, 180)));
+            growth = PoolManager.instance.pools["growths"].GetObject(new Vector3(spawnPosition, GameChanger.instance.topWall.position.y - 0.5f, 0), Quaternion.Euler(new Vector3(0, 0, 180)));
         }
 
         if (spawnSide == 2)
         {
-            spawnedEnemy = PoolManager.instance.pools["growths"].GetObject(new Vector3(spawnPosition, GameChanger.instance.botWall.position.y + 0.5f, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
+            growth = PoolManager.instance.pools["growths"].GetObject(new Vector3(spawnPosition, GameChanger.instance.botWall.position.y + 0.5f, 0), Quaternion.Euler(new Vector3(0, 0, 0)));
         }
 
         if (spawnSide == 3)
         {
-            spawnedEnemy = PoolManager.instance.pools["growths"].GetObject(new Vector3(GameChanger.instance.leftWall.position.x + 0.5f, spawnPosition, 0), Quaternion.Euler(new Vector3(0, 0, 270)));
+            growth = PoolManager.instance.pools["growths"].GetObject(new Vector3(GameChanger.instance.leftWall.position.x + 0.5f, spawnPosition, 0), Quaternion.Euler(new Vector3(0, 0, 270)));
         }
 
         if (spawnSide == 4)
         {
-            spawnedEnemy = PoolManager.instance.pools["growths"].GetObject(new Vector3(GameChanger.instance.rightWall.position.x - 0.5f, spawnPosition, 0), Quaternion.Euler(new Vector3(0, 0, 90)));
+            growth = PoolManager.instance.pools["growths"].GetObject(new Vector3(GameChanger.instance.rightWall.position.x - 0.5f, spawnPosition, 0), Quaternion.Euler(new Vector3(0, 0, 90)));
         }
 
-        spawnSignal spawnedEnemyList = spawnedEnemy.GetComponent(typeof(spawnSignal)) as spawnSignal;
+        spawnSignal signal = growth.GetComponent(typeof(spawnSignal)) as spawnSignal;
 
-        spawnedEnemyList.enemyType = enemyName; //string saying which enemy to spawn
+        signal.enemyType = enemyName; //string saying which enemy to spawn
 
     }
 

@@ -128,6 +128,6 @@ public class FinalBossManager : MonoBehaviour
     public void SpawnHealth()
     {
         float zRot = Random.Range(-40, 40);
-        GameObject proj = PoolManager.instance.pools["health"].GetObject(transform.position, Quaternion.Euler(new Vector3(0, 0, zRot)));
+        GameObject healthDrop = PoolManager.instance.pools["health"].GetObject(transform.position, Quaternion.Euler(new Vector3(0, 0, zRot)));
     }
 }

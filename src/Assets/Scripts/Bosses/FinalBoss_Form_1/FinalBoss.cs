@@ -236,9 +236,9 @@ public class FinalBoss : MonoBehaviour
             }
 
             float zRot = Random.Range(140, 220);
-            GameObject proj = PoolManager.instance.enemyPools[enemy].GetObject(
+            GameObject spawnedEnemy = PoolManager.instance.enemyPools[enemy].GetObject(
                 spawnPoint.position, Quaternion.Euler(new Vector3(0, 0, zRot)));
-            BaseEnemy bs = proj.GetComponent<BaseEnemy>();
+            BaseEnemy bs = spawnedEnemy.GetComponent<BaseEnemy>();
 
             bs.SetVelocity(Random.Range(30, 60));
             yield return new WaitForSeconds(0.2f);

@@ -181,9 +181,9 @@ public class MarionetScript : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             float zRot = Random.Range(0, 360);
-            GameObject proj = PoolManager.instance.enemyPools[enemy].GetObject(
+            GameObject spawnedEnemy = PoolManager.instance.enemyPools[enemy].GetObject(
                 followPoint.transform.position, Quaternion.Euler(new Vector3(0, 0, zRot)));
-            BaseEnemy bs = proj.GetComponent<BaseEnemy>();
+            BaseEnemy bs = spawnedEnemy.GetComponent<BaseEnemy>();
 
             bs.SetVelocity(30);
             yield return new WaitForSeconds(0.05f);
