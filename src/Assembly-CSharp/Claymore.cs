@@ -14,7 +14,7 @@ public class Claymore : BaseWeapon
 
     private void Start()
     {
-        claymore = Instantiate(AddOns.instance.claymore, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+        claymore = Instantiate(AddOns.instance.claymore, transform.position, Quaternion.identity);
         claymoreAnim = claymore.GetComponent<Animator>();
         ps = claymore.GetComponentInChildren<ParticleSystem>();
         bladeScript = claymore.GetComponentInChildren<BladeScript>();

@@ -10,7 +10,7 @@ public class ShipFlameThrower : BaseWeapon
 
     private void Awake()
     {
-        GameObject flame = Instantiate(AddOns.instance.flameThrower, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)), transform);
+        GameObject flame = Instantiate(AddOns.instance.flameThrower, transform.position, Quaternion.identity, transform);
         thrower = flame.GetComponent<FlameThrower>();
     }
 

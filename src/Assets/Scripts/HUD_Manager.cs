@@ -47,7 +47,7 @@ public class HUD_Manager : MonoBehaviour
 
     public void AddWeapon(GameObject weapon, int slot)
     {
-        GameObject tmp = (GameObject)Instantiate(weapon, weaponSlots[slot].position, transform.rotation, transform);
+        GameObject tmp = Instantiate(weapon, weaponSlots[slot].position, transform.rotation, transform);
         tmp.transform.localScale = new Vector2(0.8f, 0.8f);
     }
 

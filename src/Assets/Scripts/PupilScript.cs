@@ -14,12 +14,12 @@ public class PupilScript : MonoBehaviour
     {
         float distance = Vector2.Distance(transform.position, ShipMain.instance.transform.position);
         Vector2 targ = Vector2.Lerp(transform.position, ShipMain.instance.transform.position, 3 * Time.deltaTime);
-        Vector2 dir = (Vector2)center.position;
-        Vector2 dif = targ - dir;
+        Vector2 centerPos = center.position;
+        Vector2 dif = targ - centerPos;
         dif.Normalize();
 
         float limit = Mathf.Clamp(distance * 0.1f, 0, maxRadius);
 
-        transform.position = dir + dif * limit;
+        transform.position = centerPos + dif * limit;
     }
 }

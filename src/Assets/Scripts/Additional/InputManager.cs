@@ -37,7 +37,7 @@ public class InputManager : MonoBehaviour
 
                 if (touch.phase == TouchPhase.Began)
                 {
-                    RaycastHit2D hitInfo = Physics2D.Raycast((Vector2)CursorPosition, Vector2.zero, 2, mouseMask);
+                    RaycastHit2D hitInfo = Physics2D.Raycast(CursorPosition, Vector2.zero, 2, mouseMask);
 
                     if(hitInfo.collider)
                     {

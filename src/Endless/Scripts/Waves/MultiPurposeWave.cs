@@ -78,7 +78,7 @@ public class MultiPurposeWave : BaseWave
                 int spawnSide = (int)side[Random.Range(0, side.Length)];
 
                 float spawnPos;
-                if (spawnSide == 1 || spawnSide == 2)
+                if (spawnSide == (int)Direction.up || spawnSide == (int)Direction.down)
                 {
                     spawnPos = roomWidth * Random.Range(spawnPosMin, spawnPosMax);
                 }

@@ -90,7 +90,7 @@ public class RandomWave : BaseWave
             int spawnSide = (int)directions[UnityEngine.Random.Range(0, directions.Count)];
 
             float spawnPos;
-            if (spawnSide == 1 || spawnSide == 2)
+            if (spawnSide == (int)Direction.up || spawnSide == (int)Direction.down)
             {
                 spawnPos = roomWidth * UnityEngine.Random.Range(-0.45f, 0.45f);
             }

@@ -134,7 +134,7 @@ public class Web : MonoBehaviour
         {
             angle *= -1;
         }
-        angle = (float)(Mathf.Rad2Deg * Mathf.Atan(angle));
+        angle = Mathf.Rad2Deg * Mathf.Atan(angle);
         col.transform.Rotate(0, 0, angle);
 
         //---END ENDS
