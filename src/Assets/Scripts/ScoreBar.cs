@@ -42,7 +42,7 @@ public class ScoreBar : MonoBehaviour
         if (score > StatsHolder.instance.highScore)
         {
             StatsHolder.instance.highScore = score;
-            ES3.Save("highScore", score, "Stats.es3"); // kept: an arcade death reloads the holder's data from the saves
+            ES3.Save("highScore", score, "Stats.es3"); // saved at once: an arcade death reloads the holder's data from the saves
         }
     }
 }
