@@ -8,6 +8,7 @@ public class GlitchManager : MonoBehaviour
 
     public MobileGlitchCameraShader glitch;
     public GameObject errorScreen;
+    int glitches; //glitches still running, the game break's among them
     void Awake()
     {
         instance = this;
@@ -21,8 +22,6 @@ public class GlitchManager : MonoBehaviour
         StartCoroutine(Glitch(time));
     }
 
-
-    int glitches; //glitches still running, the game break's among them 
 
     IEnumerator Glitch(float time)
     {
